@@ -1,0 +1,6 @@
+public interface ILanguage
+{
+    string Prefix { get; }
+
+    string GetString(string key);
+}
