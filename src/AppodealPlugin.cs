@@ -65,7 +65,7 @@ public class AppodealPlugin : MonoBehaviour {
 			Appodeal.setInterstitialCallbacks (m_interstital);
 			Appodeal.setRewardedVideoCallbacks (m_rewardVideo);
 			
-			FacebookPlugin.GetInstance().CheckLogin(this.addAction((logged)=>{
+			FacebookPlugin.GetInstance().CheckLogin(this.addAction<bool>((logged)=>{
 				
 				if (logged)
 				{

@@ -33,9 +33,9 @@ public class CircleKiller : MonoBehaviour
         {
             var physicCircle = coll.gameObject.GetComponent<Circle>();
             physicCircle.KillCircle();
-            // Every circle touching the killer dies. A non-hazard circle costs a life only in Zen
-            // mode and only on a killer flagged m_mayLoseGame.
-            if (!coll.gameObject.ContainsTag("death") && m_mayLoseGame && m_gameManager.Kind == GameKind.Zen)
+            // Every circle touching the killer dies. A non-hazard circle costs a life only in
+            // Survival mode and only on a killer flagged m_mayLoseGame.
+            if (!coll.gameObject.ContainsTag("death") && m_mayLoseGame && m_gameManager.Kind == GameManager.kind.Survival)
             {
                 m_healthManager.RemoveLife();
             }

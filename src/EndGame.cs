@@ -141,6 +141,47 @@ public class EndGame : MonoBehaviour {
 
 	}
 
+	private ScreenshotView m_screenshotView {
+
+		get {
+
+			return m_takeScreenshot.m_watermark.GetComponent<ScreenshotView>();
+
+		}
+
+	}
+
+	private void Awake() {
+
+		// Both sequences are built once and replayed; the content waits one screen below its place
+		// while the results screen is hidden.
+		m_defaultContentPosition = m_contentArea.localPosition;
+		Vector2 hiddenContentPosition = m_defaultContentPosition + new Vector2(0f, -Screen.height);
+		float blockScreenAlpha = m_blockScreen.color.a;
+
+		m_contentArea.localPosition = hiddenContentPosition;
+		m_blockScreen.color = new Color(m_blockScreen.color.r, m_blockScreen.color.g, m_blockScreen.color.b, 0f);
+
+		m_fadeInSequence = DOTween.Sequence();
+		m_fadeInSequence.Append(m_blockScreen.DOFade(blockScreenAlpha, 0.3f));
+		m_fadeInSequence.Insert(0f, m_contentArea.DOLocalMove(m_defaultContentPosition, 0.5f).SetEase(Ease.OutBack));
+		m_fadeInSequence.OnComplete(() => {
+
+			StartCoroutine(ShowEndGameAnimationEnded());
+
+		});
+		m_fadeInSequence.SetAutoKill(false);
+		m_fadeInSequence.Pause();
+
+		m_fadeOutSequence = DOTween.Sequence();
+		m_fadeOutSequence.Append(m_blockScreen.DOFade(0f, 0.3f));
+		m_fadeOutSequence.Insert(0f, m_contentArea.DOLocalMove(hiddenContentPosition, 0.3f).SetEase(Ease.InBack));
+		m_fadeOutSequence.OnComplete(HardHideGame);
+		m_fadeOutSequence.SetAutoKill(false);
+		m_fadeOutSequence.Pause();
+
+	}
+
 	public void ShowEndGame() {
 
 		// Achievements are posted before the score is read for coins, and both use the same
@@ -161,7 +202,7 @@ public class EndGame : MonoBehaviour {
 
 		m_score.text = score.ToString();
 
-		m_gameModeText.text = (m_gameManager.Kind == GameManager.kind.Endless ? 
+		m_gameModeText.text = (m_gameManager.Kind == GameManager.kind.Survival ? 
 			Localization.CurrentLanguage.GetString("SURVIVAL_GAME") : 
 			Localization.CurrentLanguage.GetString("TIMED_GAME")
 		);
@@ -227,7 +268,7 @@ public class EndGame : MonoBehaviour {
 
 		int score = m_gameStats.Score;
 
-		if (GameManager.kind.Endless == m_gameManager.Kind) {
+		if (GameManager.kind.Survival == m_gameManager.Kind) {
 
 			m_googleGamePlugin.PostAchievement("YOUR_ACHIEVEMENT_ID_1", 100f);
 
@@ -383,6 +424,8 @@ public class EndGame : MonoBehaviour {
 
 		}
 
+		m_screenshotView.AdjustRank(leaderboards.FriendsLeaderboard.FindIndex(score => score.UserName.Equals(m_facebookPlugin.UserId)));
+
 	}
 	
 	/// <summary>
@@ -517,12 +560,14 @@ public class EndGame : MonoBehaviour {
 	
 	public void TakeScreenshot() {
 
-		string gameMode = (m_gameManager.Kind == GameManager.kind.Endless ? 
+		string gameMode = (m_gameManager.Kind == GameManager.kind.Survival ? 
 			Localization.CurrentLanguage.GetString("SURVIVAL_GAME") : 
 			Localization.CurrentLanguage.GetString("TIMED_GAME")
 		);
 
 		string shareText = string.Format(Localization.CurrentLanguage.GetString("SCREENSHOT_TEXT"), m_gameStats.Score, gameMode);
+
+		m_screenshotView.Setup(m_gameManager.Kind, m_gameStats.Score);
 		
 		m_takeScreenshot.Screenshot(shareText, this.addAction(() => {
 

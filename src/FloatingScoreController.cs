@@ -20,9 +20,8 @@ public class FloatingScoreController : MonoBehaviour {
     if (!s_instance) {
       s_instance = this;
     }
-    // m_transform is still unset here, so the pool receives a null parent.
-    m_pool = Pool<FloatingScore>.CreatePool(m_circleScoreAddedPool, m_circleScoreAddedPoolPrefab, m_transform);
     m_transform = transform;
+    m_pool = Pool<FloatingScore>.CreatePool(m_circleScoreAddedPool, m_circleScoreAddedPoolPrefab, m_transform);
   }
 
   public void ShowPoints(Vector2 position, int points) {

@@ -77,8 +77,8 @@ public class GoogleGamePlugin : MonoBehaviour {
 
         if (Social.localUser.authenticated) {
 
-            // Any kind other than classic goes to the second leaderboard.
-            string id = (gameKind == GameManager.kind.classic) ? "YOUR_CLASSIC_LEADERBOARD_ID" : "YOUR_OTHER_LEADERBOARD_ID";
+            // Any kind other than Survival goes to the second leaderboard.
+            string id = (gameKind == GameManager.kind.Survival) ? "YOUR_CLASSIC_LEADERBOARD_ID" : "YOUR_OTHER_LEADERBOARD_ID";
 
             Social.ReportScore(score, id, (bool success) => {
             });

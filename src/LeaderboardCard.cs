@@ -81,7 +81,7 @@ public class LeaderboardCard : MonoBehaviour {
 
 			facebookImage.sprite = m_defaultPicture;
 
-			FacebookPlugin.GetInstance().GetUserName(facebookId,this.addAction( (username) =>{
+			FacebookPlugin.GetInstance().GetUserName(facebookId,this.addAction<string>( (username) =>{
 
 				// The card may have been destroyed before the answer arrives, so the target is
 				// tested first.
@@ -92,7 +92,7 @@ public class LeaderboardCard : MonoBehaviour {
 
 			}));
 
-			FacebookPlugin.GetInstance().GetuserPicture(facebookId,this.addAction( (sprite) =>{
+			FacebookPlugin.GetInstance().GetuserPicture(facebookId,this.addAction<Sprite>( (sprite) =>{
 				
 				if(sprite != null && facebookImage)
 				{

@@ -45,6 +45,35 @@ public class TutorialClip1 : ITutorialStep
     }
 
     /// <summary>
+    /// The hand runs along the path from the start bubble to the end bubble, the line following it;
+    /// on arrival the end bubble is selected and the circle indicator shows.
+    /// </summary>
+    public override void Enable()
+    {
+        gameObject.SetActive(true);
+        m_hand.position = m_startBubbleTransform.position;
+        m_sequence = DOTween.Sequence();
+        foreach (Transform point in path)
+        {
+            m_sequence.Append(m_hand.DOMove(point.position, .4f).SetEase(Ease.Linear).OnUpdate(FollowHand));
+        }
+        m_sequence.Append(m_hand.DOMove(m_endBubbleTransform.position, .4f).SetEase(Ease.Linear).OnUpdate(FollowHand).OnStepComplete(() =>
+        {
+            m_endBubble.sprite = m_selectedSprite;
+            m_circleIndicator.SetActive(true);
+        }));
+        // Kept alive so the loop can Rewind and Play the same sequence again.
+        m_sequence.SetAutoKill(false);
+        StartCoroutine(DoClip());
+    }
+
+    void FollowHand()
+    {
+        m_startBubble.sprite = m_selectedSprite;
+        m_connectionLine.sizeDelta = new Vector2(SetEndPointAt(m_hand.localPosition), m_connectionLine.sizeDelta.y);
+    }
+
+    /// <summary>
     /// Polls once a second; when the sequence has stopped it resets, waits two seconds with the
     /// hand hidden, then replays from the start.
     /// </summary>

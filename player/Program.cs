@@ -1,0 +1,170 @@
+// The start of the game: builds the scenes, loads `preload` and plays typed commands.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+	static Vector3 s_pointer;
+
+	public static int Main (string[] args)
+	{
+		Launch ();
+		TextReader input = args.Length > 0 ? new StreamReader (args [0]) : Console.In;
+		string line;
+		while ((line = input.ReadLine ()) != null && Execute (line)) {
+		}
+		return 0;
+	}
+
+	public static void Launch ()
+	{
+		EngineHost.RegisterScene ("preload", PreloadScene.Create);
+		EngineHost.RegisterScene ("menu", MenuScene.Create);
+		EngineHost.RegisterScene ("gameplay", GameplayScene.Create);
+		EngineHost.LoadFirstScene ("preload");
+	}
+
+	// Runs one command; false after `quit`.
+	public static bool Execute (string line)
+	{
+		var words = line.Trim ().Split (' ', StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+			return true;
+		Console.Out.WriteLine ("> " + string.Join (" ", words));
+		switch (words [0]) {
+		case "quit":
+			return false;
+		case "wait" when words.Length == 2 && TryNumber (words [1], out float seconds):
+			EngineHost.Run (seconds);
+			break;
+		case "click" when words.Length == 3 || words.Length == 4:
+			Click (words [1], words [2], words.Length == 4 ? words [3] : null);
+			EngineHost.Step ();
+			break;
+		case "press" when Point (words):
+			Pointer (true);
+			break;
+		case "move" when Point (words):
+			Pointer (true);
+			break;
+		case "release" when words.Length == 1:
+			Pointer (false);
+			break;
+		case "tap" when Point (words):
+			Pointer (true);
+			Pointer (false);
+			break;
+		case "key" when words.Length == 2 && words [1] == "escape":
+			EngineHost.PressKey (KeyCode.Escape);
+			EngineHost.Step ();
+			break;
+		case "show" when words.Length == 1:
+			Show ();
+			break;
+		default:
+			Console.Out.WriteLine ("error: unknown command: " + line.Trim ());
+			break;
+		}
+		return true;
+	}
+
+	static bool TryNumber (string word, out float value)
+	{
+		return float.TryParse (word, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+	}
+
+	static bool Point (string[] words)
+	{
+		if (words.Length != 3 || !TryNumber (words [1], out float x) || !TryNumber (words [2], out float y))
+			return false;
+		s_pointer = new Vector3 (x, y, 0f);
+		return true;
+	}
+
+	// Puts the pointer on the play field (screen and world units are the same), then runs a frame.
+	static void Pointer (bool down)
+	{
+		EngineHost.SetPointer (s_pointer, down);
+		EngineHost.Step ();
+	}
+
+	// What a button does: calls a public method of a component on the active object of that name.
+	static void Click (string objectName, string methodName, string argument)
+	{
+		var target = EngineHost.Objects.FirstOrDefault (go => go.name == objectName && go.activeInHierarchy);
+		if (target == null) {
+			Console.Out.WriteLine ("error: no active object " + objectName);
+			return;
+		}
+		foreach (var component in target.GetComponents<MonoBehaviour> ()) {
+			foreach (var method in component.GetType ().GetMethods (BindingFlags.Public | BindingFlags.Instance)) {
+				var parameters = method.GetParameters ();
+				if (method.Name != methodName || parameters.Length != (argument == null ? 0 : 1))
+					continue;
+				object[] values;
+				try {
+					values = argument == null ? new object[0] : new[] { Convert (argument, parameters [0].ParameterType) };
+				} catch (Exception) {
+					continue;
+				}
+				try {
+					method.Invoke (component, values);
+				} catch (TargetInvocationException e) {
+					Console.Out.WriteLine ("[error] " + component.GetType ().Name + "." + methodName + ": " + e.InnerException.Message);
+				}
+				return;
+			}
+		}
+		Console.Out.WriteLine ("error: no method " + methodName + (argument == null ? "()" : "(arg)") + " on " + objectName);
+	}
+
+	static object Convert (string value, Type type)
+	{
+		if (type.IsEnum)
+			return Enum.Parse (type, value, true);
+		return System.Convert.ChangeType (value, type, CultureInfo.InvariantCulture);
+	}
+
+	// Prints the screen as text.
+	static void Show ()
+	{
+		var live = EngineHost.Objects.Where (go => go.activeInHierarchy).ToList ();
+		var output = new StringBuilder ();
+		output.AppendLine ("scene: " + EngineHost.ActiveScene);
+		output.AppendLine ("panels: " + string.Join (", ", live.Where (Build.Panels.Contains).Select (go => go.name)));
+		foreach (var go in live) {
+			var label = go.GetComponent<Text> ();
+			if (label != null && label.enabled && !string.IsNullOrEmpty (label.text))
+				output.AppendLine ("label " + go.name + ": " + label.text.Replace ("\n", "\\n"));
+		}
+		var hearts = live.Where (go => go.name.StartsWith ("Heart") && go.GetComponent<Image> () != null).ToList ();
+		if (hearts.Count > 0)
+			output.AppendLine ("lives: " + hearts.Count (go => go.GetComponent<Image> ().sprite.name == "heart_full"));
+		var timer = live.FirstOrDefault (go => go.name == "TimerLabel");
+		if (timer != null)
+			output.AppendLine ("timer: " + timer.GetComponent<Text> ().text.Split ('\n') [0]);
+		foreach (var go in live) {
+			var circle = go.GetComponent<Circle> ();
+			if (circle == null)
+				continue;
+			var position = go.transform.position;
+			var tagger = go.GetComponent<Tagger> ();
+			output.AppendLine (string.Format ("circle x={0} y={1} points={2} state={3} powerup={4} skull={5}",
+				(int)Math.Round (position.x), (int)Math.Round (position.y), circle.Points, circle.State,
+				circle.PowerUp != null ? circle.PowerUp.GetType ().Name : "none",
+				tagger != null && tagger.Tags.Contains ("death") ? "yes" : "no"));
+		}
+		var camera = Camera.main;
+		if (camera != null) {
+			var c = camera.backgroundColor;
+			output.AppendLine (string.Format (CultureInfo.InvariantCulture, "background: RGBA({0:0.000}, {1:0.000}, {2:0.000}, {3:0.000})", c.r, c.g, c.b, c.a));
+		}
+		Console.Out.Write (output.ToString ());
+	}
+}

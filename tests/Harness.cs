@@ -1,0 +1,130 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Loader;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// One start of the game, as the player starts it, in a load context of its own so that every
+/// start begins with fresh statics. Relaunch starts it again on the same saved data.
+/// </summary>
+public sealed class GameRun : IDisposable
+{
+    private sealed class Context : AssemblyLoadContext
+    {
+        public Context() : base(isCollectible: true) { }
+
+        protected override Assembly Load(AssemblyName name)
+        {
+            if (name.Name == "Game" || name.Name == "Player")
+                return LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll"));
+            return null;
+        }
+    }
+
+    private readonly Context m_context = new Context();
+    private readonly Assembly m_game;
+    private readonly Type m_program;
+    private readonly string[] m_settings;
+
+    public string DataDir { get; }
+    public string LaunchOutput { get; }
+
+    private GameRun(string dataDir, string[] settings, bool start)
+    {
+        DataDir = dataDir;
+        m_settings = settings;
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
+        Environment.SetEnvironmentVariable("GAME_SEED", "1");
+        Environment.SetEnvironmentVariable("FB_USER", null);
+        Environment.SetEnvironmentVariable("FB_FRIENDS", null);
+        foreach (string setting in settings)
+        {
+            int equals = setting.IndexOf('=');
+            Environment.SetEnvironmentVariable(setting.Substring(0, equals), setting.Substring(equals + 1));
+        }
+        m_program = m_context.LoadFromAssemblyName(new AssemblyName("Player")).GetType("Program");
+        m_game = m_context.LoadFromAssemblyName(new AssemblyName("Game"));
+        if (start)
+            LaunchOutput = Capture(() => m_program.GetMethod("Launch").Invoke(null, null));
+    }
+
+    /// <summary>A first start on a new, empty data folder; settings are NAME=value.</summary>
+    public static GameRun Launch(params string[] settings)
+    {
+        return new GameRun(Directory.CreateTempSubdirectory("game").FullName, settings, true);
+    }
+
+    /// <summary>The game's code loaded on a new data folder, without starting the player.</summary>
+    public static GameRun Load()
+    {
+        return new GameRun(Directory.CreateTempSubdirectory("game").FullName, new string[0], false);
+    }
+
+    public GameRun Relaunch()
+    {
+        return new GameRun(DataDir, m_settings, true);
+    }
+
+    /// <summary>Runs player commands and returns what they printed.</summary>
+    public string Do(params string[] commands)
+    {
+        return Capture(() =>
+        {
+            foreach (string command in commands)
+                m_program.GetMethod("Execute").Invoke(null, new object[] { command });
+        });
+    }
+
+    public Type Type(string name)
+    {
+        return m_game.GetType(name, true);
+    }
+
+    /// <summary>Calls a static method of the game's code, picked by name and argument count.</summary>
+    public object Call(string type, string method, params object[] args)
+    {
+        MethodInfo info = Type(type).GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static)
+            .First(m => m.Name == method && m.GetParameters().Length == args.Length
+                && m.GetParameters().Select((p, i) => args[i] == null || p.ParameterType.IsInstanceOfType(args[i])).All(ok => ok));
+        object result = null;
+        Capture(() => result = info.Invoke(null, args));
+        return result;
+    }
+
+    /// <summary>Reads a static field or property of the game's code.</summary>
+    public object Get(string type, string member)
+    {
+        const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static;
+        FieldInfo field = Type(type).GetField(member, flags);
+        return field != null ? field.GetValue(null) : Type(type).GetProperty(member, flags).GetValue(null);
+    }
+
+    private static string Capture(Action action)
+    {
+        TextWriter previous = Console.Out;
+        var writer = new StringWriter();
+        Console.SetOut(writer);
+        try
+        {
+            action();
+        }
+        catch (TargetInvocationException e)
+        {
+            throw e.InnerException;
+        }
+        finally
+        {
+            Console.SetOut(previous);
+        }
+        return writer.ToString();
+    }
+
+    public void Dispose()
+    {
+        m_context.Unload();
+    }
+}
