@@ -225,10 +225,11 @@ public static class GameplayScene
 		return powerUp;
 	}
 
-	// A plain circle (points shown) or a skull circle.
+	// A plain circle (points shown) or a skull circle: 100 units across, radius 0.5 scaled by 100.
 	static Circle Circle (Transform parent, bool skull)
 	{
 		var go = Obj (skull ? "SkullCircle" : "Circle", parent);
+		go.transform.localScale = new Vector3 (100f, 100f, 1f);
 		var tagger = go.AddComponent<Tagger> ();
 		tagger.Tags.Add ("circle");
 		if (skull)
@@ -236,11 +237,11 @@ public static class GameplayScene
 		var renderer = go.AddComponent<SpriteRenderer> ();
 		renderer.sprite = Blank (skull ? "bubble_regular_death" : "bubble_regular_normal");
 		var collider = go.AddComponent<CircleCollider2D> ();
-		collider.radius = 50f;
+		collider.radius = 0.5f;
 		var circle = go.AddComponent<Circle> ();
 		Set (circle, "m_speed", 30f);
 		var animation = go.AddComponent<BubbleAnimation> ();
-		Set (animation, "m_finalSize", 1.1f);
+		Set (animation, "m_finalSize", 110f);
 		CircleView view;
 		if (skull) {
 			view = go.AddComponent<CircleView> ();

@@ -30,12 +30,12 @@ public static class MenuScene
 		Btn ("ShopButton", main.transform, "SHOP");
 		Btn ("CustomizeButton", main.transform, "CUSTOMIZE");
 		Btn ("GameButton", main.transform, "GAME");
+		Set (menu, "m_removeAds", Btn ("RemoveAdsButton", main.transform, "REMOVE_ADS").gameObject);
+		Set (menu, "m_mainMenu", main);
 		var loading = Panel ("LoadingScreen", menu.transform);
 		Label ("LoadingLabel", loading.transform, "LOADING");
-		var store = Store (canvas);
-		Set (menu, "m_mainMenu", main);
 		Set (menu, "m_loadingScreen", loading);
-		Set (menu, "m_removeAds", Btn ("RemoveAdsButton", main.transform, "REMOVE_ADS").gameObject);
+		var store = Store (canvas);
 		Set (menu, "m_tutorial", Tutorial (canvas));
 		Set (menu, "m_options", Options (canvas));
 		Set (menu, "m_leaderboardMode", LeaderboardMode (canvas));

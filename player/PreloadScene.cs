@@ -89,12 +89,13 @@ public static class PreloadScene
 	static SimpleCircle MakeSimpleCircle (Transform parent)
 	{
 		var go = Obj ("SimpleCircle", parent);
+		go.transform.localScale = new Vector3 (60f, 60f, 1f);
 		var renderer = go.AddComponent<SpriteRenderer> ();
 		renderer.color = new Color (1f, 1f, 1f, 0.3f);
 		var animation = go.AddComponent<BubbleAnimation> ();
-		Set (animation, "m_finalSize", 1.1f);
+		Set (animation, "m_finalSize", 66f);
 		var collider = go.AddComponent<CircleCollider2D> ();
-		collider.radius = 30f;
+		collider.radius = 0.5f;
 		var circle = go.AddComponent<global::SimpleCircle> ();
 		Set (circle, "m_renderer", renderer);
 		Set (circle, "m_bubbleAnimation", animation);

@@ -44,8 +44,8 @@ public static class Program
 			EngineHost.Run (seconds);
 			break;
 		case "click" when words.Length == 3 || words.Length == 4:
-			Click (words [1], words [2], words.Length == 4 ? words [3] : null);
-			EngineHost.Step ();
+			if (Click (words [1], words [2], words.Length == 4 ? words [3] : null))
+				EngineHost.Step ();
 			break;
 		case "press" when Point (words):
 			Pointer (true);
@@ -95,12 +95,12 @@ public static class Program
 	}
 
 	// What a button does: calls a public method of a component on the active object of that name.
-	static void Click (string objectName, string methodName, string argument)
+	static bool Click (string objectName, string methodName, string argument)
 	{
 		var target = EngineHost.Objects.FirstOrDefault (go => go.name == objectName && go.activeInHierarchy);
 		if (target == null) {
 			Console.Out.WriteLine ("error: no active object " + objectName);
-			return;
+			return false;
 		}
 		foreach (var component in target.GetComponents<MonoBehaviour> ()) {
 			foreach (var method in component.GetType ().GetMethods (BindingFlags.Public | BindingFlags.Instance)) {
@@ -118,10 +118,11 @@ public static class Program
 				} catch (TargetInvocationException e) {
 					Console.Out.WriteLine ("[error] " + component.GetType ().Name + "." + methodName + ": " + e.InnerException.Message);
 				}
-				return;
+				return true;
 			}
 		}
 		Console.Out.WriteLine ("error: no method " + methodName + (argument == null ? "()" : "(arg)") + " on " + objectName);
+		return false;
 	}
 
 	static object Convert (string value, Type type)
