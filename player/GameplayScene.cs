@@ -9,7 +9,7 @@ public static class GameplayScene
 	public static void Create ()
 	{
 		var canvas = RectObj ("Canvas", null, 720f, 1280f);
-		Add<CanvasSettings> (canvas.gameObject);
+		canvas.gameObject.AddComponent<CanvasSettings> ();
 
 		var manager = Obj ("GameManager", canvas);
 		var explosion = manager.AddComponent<AudioSource> ();

@@ -16,7 +16,7 @@ public static class MenuScene
 	public static void Create ()
 	{
 		var canvas = RectObj ("Canvas", null, 720f, 1280f);
-		Add<CanvasSettings> (canvas.gameObject);
+		canvas.gameObject.AddComponent<CanvasSettings> ();
 
 		var menu = Obj ("Menu", canvas).AddComponent<Menu> ();
 		var main = Panel ("MainPanel", menu.transform);
@@ -72,7 +72,9 @@ public static class MenuScene
 		Set (clip1, "m_hand", Img ("Clip1Hand", clip1.transform, "hand").transform);
 		Set (clip1, "m_selectedSprite", Blank ("bubble_selected"));
 		Set (clip1, "m_originalSprite", Blank ("bubble_normal"));
-		Set (clip1, "m_circleIndicator", Img ("Clip1Indicator", clip1.transform, "indicator_ring").gameObject);
+		var indicator1 = Img ("Clip1Indicator", clip1.transform, "indicator_ring").gameObject;
+		indicator1.SetActive (false);
+		Set (clip1, "m_circleIndicator", indicator1);
 		Set (clip1, "path", new[] { Obj ("Clip1PathStart", clip1.transform, -150f, 0f).transform, Obj ("Clip1PathEnd", clip1.transform, 150f, 0f).transform });
 
 		// Clip 2: two bubbles merge and score.
@@ -95,11 +97,14 @@ public static class MenuScene
 
 		// Clip 4: bubbles flow into a spinning power-up.
 		var clip4 = Obj ("TutorialClip4", root.transform, false).AddComponent<TutorialClip4> ();
-		Set (clip4, "m_bubbles", new[] {
+		var bubbles4 = new[] {
 			RectObj ("Clip4Bubble1", clip4.transform, 100f, 100f, -200f, -100f),
 			RectObj ("Clip4Bubble2", clip4.transform, 100f, 100f, 0f, -200f),
 			RectObj ("Clip4Bubble3", clip4.transform, 100f, 100f, 200f, -100f)
-		});
+		};
+		foreach (var bubble in bubbles4)
+			bubble.gameObject.SetActive (false);
+		Set (clip4, "m_bubbles", bubbles4);
 		Set (clip4, "m_endTransform", RectObj ("Clip4Target", clip4.transform, 100f, 100f, 0f, 100f));
 		Set (view, "m_steps", new ITutorialStep[] { clip1, clip2, clip3, clip4 });
 		return view;

@@ -11,7 +11,7 @@ public static class PreloadScene
 	public static void Create ()
 	{
 		var canvas = RectObj ("Canvas", null, 720f, 1280f);
-		Add<CanvasSettings> (canvas.gameObject);
+		canvas.gameObject.AddComponent<CanvasSettings> ();
 
 		// Language picker: `click LanguageMenu SwitchLanguage usa` (or br).
 		var languageMenu = Obj ("LanguageMenu", canvas).AddComponent<LanguageMenu> ();
@@ -38,7 +38,7 @@ public static class PreloadScene
 
 		// Background: the main camera and the rising background circles.
 		var background = Obj ("BackgroundController").AddComponent<BackgroundController> ();
-		var cameraObject = Obj ("Main Camera", background.transform, 0f, 0f);
+		var cameraObject = Obj ("Main Camera", background.transform);
 		cameraObject.tag = "MainCamera";
 		cameraObject.transform.localPosition = new Vector3 (0f, 0f, -10f);
 		var camera = cameraObject.AddComponent<Camera> ();

@@ -144,12 +144,41 @@ public static class Program
 			if (label != null && label.enabled && !string.IsNullOrEmpty (label.text))
 				output.AppendLine ("label " + go.name + ": " + label.text.Replace ("\n", "\\n"));
 		}
+		// Buttons the scripts tint (selected items, tabs) and the Customize items still locked.
+		foreach (var go in live) {
+			var button = go.GetComponent<Button> ();
+			if (button != null && button.colors.normalColor.a > 0f) {
+				var c = button.colors.normalColor;
+				output.AppendLine (string.Format (CultureInfo.InvariantCulture, "button {0}: RGBA({1:0.000}, {2:0.000}, {3:0.000}, {4:0.000})", go.name, c.r, c.g, c.b, c.a));
+			}
+		}
+		var locked = live.Where (go => go.GetComponent<Image> () != null && go.GetComponent<Image> ().sprite != null && go.GetComponent<Image> ().sprite.name == "lock").ToList ();
+		if (locked.Count > 0)
+			output.AppendLine ("locked: " + string.Join (", ", locked.Select (go => go.transform.parent.name)));
+		// Icons the scripts swap (sound, notifications, flag, power-ups): the sprite shown.
+		foreach (var go in live.Where (go => go.name.EndsWith ("Icon") && go.GetComponent<Image> () != null && go.GetComponent<Image> ().sprite != null))
+			output.AppendLine ("icon " + go.name + ": " + go.GetComponent<Image> ().sprite.name);
+		// The record button's tint: red while recording.
+		var record = live.FirstOrDefault (go => go.name == "RecordButton");
+		if (record != null)
+			output.AppendLine ("record: " + (record.GetComponent<Image> ().color == Color.red ? "red" : "white"));
+		// The tutorial's arrows shown, and its clips' parts: where each is, its sprite, the line's length.
+		var arrows = live.Where (go => go.name == "TutorialPrev" || go.name == "TutorialNext").Select (go => go.name).ToList ();
+		if (arrows.Count > 0)
+			output.AppendLine ("arrows: " + string.Join (", ", arrows));
+		foreach (var go in live.Where (go => go.name.StartsWith ("Clip") && !go.name.Contains ("Path") && go.GetComponent<Text> () == null)) {
+			var p = go.transform.localPosition;
+			var image = go.GetComponent<Image> ();
+			output.AppendLine (string.Format ("clip {0} x={1} y={2}{3}{4}", go.name, (int)Math.Round (p.x), (int)Math.Round (p.y),
+				image != null && image.sprite != null ? " sprite=" + image.sprite.name : "",
+				go.name.EndsWith ("Line") ? " length=" + (int)Math.Round (go.GetComponent<RectTransform> ().sizeDelta.x) : ""));
+		}
 		var hearts = live.Where (go => go.name.StartsWith ("Heart") && go.GetComponent<Image> () != null).ToList ();
 		if (hearts.Count > 0)
 			output.AppendLine ("lives: " + hearts.Count (go => go.GetComponent<Image> ().sprite.name == "heart_full"));
 		var timer = live.FirstOrDefault (go => go.name == "TimerLabel");
 		if (timer != null)
-			output.AppendLine ("timer: " + timer.GetComponent<Text> ().text.Split ('\n') [0]);
+			output.AppendLine ("timer: " + timer.GetComponent<Text> ().text.Split ('\n') [0] + (timer.GetComponent<Text> ().color == Color.red ? " red" : ""));
 		foreach (var go in live) {
 			var circle = go.GetComponent<Circle> ();
 			if (circle == null)
@@ -160,6 +189,13 @@ public static class Program
 				(int)Math.Round (position.x), (int)Math.Round (position.y), circle.Points, circle.State,
 				circle.PowerUp != null ? circle.PowerUp.GetType ().Name : "none",
 				tagger != null && tagger.Tags.Contains ("death") ? "yes" : "no"));
+		}
+		// The background bubbles behind every scene, with their tint.
+		foreach (var go in live.Where (go => go.GetComponent<SimpleCircle> () != null)) {
+			var position = go.transform.position;
+			var c = go.GetComponent<SpriteRenderer> ().color;
+			output.AppendLine (string.Format (CultureInfo.InvariantCulture, "bubble x={0} y={1} color=RGBA({2:0.000}, {3:0.000}, {4:0.000}, {5:0.000})",
+				(int)Math.Round (position.x), (int)Math.Round (position.y), c.r, c.g, c.b, c.a));
 		}
 		var camera = Camera.main;
 		if (camera != null) {

@@ -88,12 +88,13 @@ public abstract class PowerUp : MonoBehaviour
 		float time = 0f;
 
 		while (time < m_duration) {
+			// Waits first: the circles taking the power-up are still on the field during PickUp.
+			yield return new WaitForFixedUpdate ();
+
 			if (!m_paused) {
 				time += Time.fixedDeltaTime;
 				Step ();
 			}
-
-			yield return new WaitForFixedUpdate ();
 		}
 
 		ResetPowerUp ();

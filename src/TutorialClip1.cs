@@ -51,6 +51,7 @@ public class TutorialClip1 : ITutorialStep
     public override void Enable()
     {
         gameObject.SetActive(true);
+        m_hand.gameObject.SetActive(true);
         m_hand.position = m_startBubbleTransform.position;
         m_sequence = DOTween.Sequence();
         foreach (Transform point in path)

@@ -110,7 +110,12 @@ public static class OneSignal {
         string deviceFile = Path.Combine(Application.persistentDataPath, "onesignal_device.txt");
         s_playerId = File.Exists(deviceFile) ? File.ReadAllText(deviceFile).Trim() : string.Empty;
         if (!players.Any(p => p.Id == s_playerId)) {
-            s_playerId = "player-" + (players.Count + 1);
+            // The first free number, so a new device never takes an id already on the server.
+            int number = players.Count + 1;
+            while (players.Any(p => p.Id == "player-" + number)) {
+                number++;
+            }
+            s_playerId = "player-" + number;
             players.Add(new Player { Id = s_playerId });
             File.WriteAllText(deviceFile, s_playerId);
         }

@@ -93,12 +93,17 @@ namespace Soomla.Store
 		}
 
 		/// <summary>
-		/// Asks the billing stand-in; a paid purchase gives the item (a pack gives its coins).
+		/// Asks the billing stand-in, which answers on the next frame as the market's dialog answers
+		/// later; a paid purchase gives the item (a pack gives its coins).
 		/// </summary>
 		public static void BuyMarketItem(string productId, string payload)
 		{
 			PurchasableVirtualItem item = s_marketItems[productId];
+			BillingDialog.Open(() => Answer(productId, payload, item));
+		}
 
+		private static void Answer(string productId, string payload, PurchasableVirtualItem item)
+		{
 			if (StoreBilling.Buy(productId, item is VirtualCurrencyPack))
 			{
 				StoreInventory.GiveItem(item.ItemId, 1);
@@ -132,6 +137,27 @@ namespace Soomla.Store
 					StoreInventory.GiveItem(item.ItemId, 1);
 				}
 			}
+		}
+	}
+
+	/// <summary>
+	/// The market's purchase dialog: gives its answer in its first Update, then closes.
+	/// </summary>
+	internal class BillingDialog : UnityEngine.MonoBehaviour
+	{
+		private System.Action m_answer;
+
+		internal static void Open(System.Action answer)
+		{
+			UnityEngine.GameObject dialog = new UnityEngine.GameObject("BillingDialog");
+			DontDestroyOnLoad(dialog);
+			dialog.AddComponent<BillingDialog>().m_answer = answer;
+		}
+
+		private void Update()
+		{
+			Destroy(gameObject);
+			m_answer();
 		}
 	}
 }
