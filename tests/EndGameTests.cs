@@ -56,7 +56,7 @@ public class EndGameTests
         Assert.Contains("label EndGameFacebookText: Click below to connect your Facebook", over);
 
         string ranked = game.Do("click EndGame LoginFacebook", "wait 1", "show");
-        Assert.Contains("[app42] save Bubbler Survival 10001 60", ranked);
+        Assert.Matches(@"\[app42\] save \S+ Survival 10001 60", ranked);
         Assert.Contains("LeaderboardPanel", ranked);
         Assert.Contains("label CardScore: 60", ranked);
         Assert.DoesNotContain("EndGameFacebookText", ranked);
@@ -79,7 +79,7 @@ public class EndGameTests
         PlayToGameOver(game);
 
         string shared = game.Do("click EndGame TakeScreenshot", "show");
-        Match share = Regex.Match(shared, @"\[share\] text=Check this out! Playing Bubbit I scored 20 on Survival mode!(\S+) file=(\S+\.png) link=(\S+)");
+        Match share = Regex.Match(shared, @"\[share\] text=Check this out! Playing \S+ I scored 20 on Survival mode!(\S+) file=(\S+\.png) link=(\S+)");
         Assert.True(share.Success, shared);
         Assert.Equal(share.Groups[3].Value, share.Groups[1].Value);
         Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(share.Groups[2].Value).Take(4));

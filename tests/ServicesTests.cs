@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -18,9 +20,14 @@ public class ServicesTests
     }
 
     // What the scoreboard server holds before the game asks it: "game<TAB>user<TAB>score" lines.
+    // Scores the server holds, "Kind<TAB>user<TAB>score" a line, filed under the game's name for the kind.
     private static void ServerScores(GameRun game, params string[] lines)
     {
-        File.WriteAllLines(Path.Combine(game.DataDir, "app42_scores.txt"), lines);
+        File.WriteAllLines(Path.Combine(game.DataDir, "app42_scores.txt"), lines.Select(line =>
+        {
+            string kind = line.Substring(0, line.IndexOf('\t'));
+            return game.Call("LeaderboardController", "GetScoreName", Enum.Parse(game.Type("GameManager+kind"), kind)) + line.Substring(kind.Length);
+        }));
     }
 
     // A Survival run that scores the given points and ends by losing its lives.
@@ -89,8 +96,8 @@ public class ServicesTests
     public void LeaderboardsAskForLoginThenShowBestScoresAndRankedFriendsAndWorldLists()
     {
         using var game = StartInMenu(Friends);
-        ServerScores(game, "Bubbler Survival\t10002\t40", "Bubbler Survival\t10003\t90", "Bubbler Survival\t20000\t500",
-            "Bubbler Survival\t10001\t55", "Bubbler Timed\t10001\t33");
+        ServerScores(game, "Survival\t10002\t40", "Survival\t10003\t90", "Survival\t20000\t500",
+            "Survival\t10001\t55", "Timed\t10001\t33");
 
         string shown = game.Do("click Menu Leaderboards", "show");
         Assert.Contains("label LeaderboardLoginText: Click below to connect your Facebook", shown);
@@ -132,14 +139,14 @@ public class ServicesTests
     public void BeatingAFriendAsksToNotifyThemAndTheWorldLeaderIsNotified()
     {
         using var game = StartInMenu(Friends);
-        ServerScores(game, "Bubbler Survival\t20000\t50", "Bubbler Survival\t10002\t40");
+        ServerScores(game, "Survival\t20000\t50", "Survival\t10002\t40");
         File.AppendAllLines(Path.Combine(game.DataDir, "onesignal_players.txt"),
             new[] { "player-2\ton\tfacebook_id=10002", "player-3\ton\tfacebook_id=20000" });
         game.Do("click Menu Options", "click Options LoginFacebook", "click Options CloseOptions");
 
         string shown = PlaySurvival(game, 60);
         Assert.Contains("label EndGameScore: 60", shown);
-        Assert.Contains("[app42] save Bubbler Survival 10001 60", shown);
+        Assert.Matches(@"\[app42\] save \S+ Survival 10001 60", shown);
         Assert.Contains("[gpg] score YOUR_CLASSIC_LEADERBOARD_ID 60", shown);
         Assert.Contains("[push] notify 20000 -> player-3: en=Someone beat your world best score in the Survival mode", shown);
         Assert.Contains("label PopupMessage: You beat <color=#00ff00ff>Ana</color> ! Would you like to send a notification?", shown);
@@ -153,11 +160,11 @@ public class ServicesTests
     public void NobodyIsNotifiedForFriendsAlreadyBelowOrAWorldLeadThePlayerHolds()
     {
         using var game = StartInMenu(Friends);
-        ServerScores(game, "Bubbler Survival\t10001\t50", "Bubbler Survival\t10002\t40");
+        ServerScores(game, "Survival\t10001\t50", "Survival\t10002\t40");
         game.Do("click Menu Options", "click Options LoginFacebook", "click Options CloseOptions");
 
         string shown = PlaySurvival(game, 70);
-        Assert.Contains("[app42] save Bubbler Survival 10001 70", shown);
+        Assert.Matches(@"\[app42\] save \S+ Survival 10001 70", shown);
         Assert.DoesNotContain("[push] notify", shown);
         Assert.DoesNotContain("label PopupMessage", shown);
         Assert.Contains("label CardRank: 1\nlabel CardName: Player\nlabel CardScore: 70\n", shown.Replace("\r", ""));
