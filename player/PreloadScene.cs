@@ -89,6 +89,8 @@ public static class PreloadScene
 	static SimpleCircle MakeSimpleCircle (Transform parent)
 	{
 		var go = Obj ("SimpleCircle", parent);
+		// On the Ignore Raycast layer, so a press on the field reaches the game's circles only.
+		go.layer = 2;
 		go.transform.localScale = new Vector3 (60f, 60f, 1f);
 		var renderer = go.AddComponent<SpriteRenderer> ();
 		renderer.color = new Color (1f, 1f, 1f, 0.3f);

@@ -155,11 +155,6 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOScale(this Transform target, float endValue, float duration)
-        {
-            return DOScale(target, new Vector3(endValue, endValue, endValue), duration);
-        }
-
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
             return new Tweener(target, duration, () =>

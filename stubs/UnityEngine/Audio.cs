@@ -5,9 +5,6 @@ namespace UnityEngine
     {
         [SerializeField]
         private float m_pitch = 1f;
-        [SerializeField]
-        private float m_volume = 1f;
-        private bool m_playing;
 
         public float pitch
         {
@@ -15,25 +12,8 @@ namespace UnityEngine
             set { m_pitch = value; }
         }
 
-        public float volume
-        {
-            get { return m_volume; }
-            set { m_volume = value; }
-        }
-
-        /// <summary>
-        /// Playing lasts until Stop (there is no clip length).
-        /// </summary>
-        public bool isPlaying { get { return m_playing; } }
-
         public void Play()
         {
-            m_playing = true;
-        }
-
-        public void Stop()
-        {
-            m_playing = false;
         }
     }
 

@@ -14,8 +14,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
 
-        public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
-
         internal override string GetName() { return m_gameObject != null ? m_gameObject.name : base.GetName(); }
 
         internal override void SetName(string value)

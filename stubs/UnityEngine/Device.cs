@@ -9,13 +9,7 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13
+        Android = 11
     }
 
     /// <summary>
@@ -104,12 +98,6 @@ namespace UnityEngine
             return Values.ContainsKey(key);
         }
 
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key))
-                Save();
-        }
-
         public static void Save()
         {
             StringBuilder text = new StringBuilder();
@@ -192,8 +180,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get { return 0.02f; } }
 
         public static float deltaTime { get { return fixedDeltaTime; } }
-
-        public static float time { get { return EngineCore.s_frame * fixedDeltaTime; } }
     }
 
     public static class Screen
@@ -209,16 +195,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message)
-        {
-            Print(message);
-        }
-
-        public static void LogWarning(object message)
-        {
-            Print(message);
-        }
-
-        public static void LogError(object message)
         {
             Print(message);
         }

@@ -21,19 +21,6 @@ namespace UnityEngine
         {
         }
 
-        /// <summary>
-        /// Listing typeof(RectTransform) gives the object a RectTransform instead of a Transform.
-        /// </summary>
-        public GameObject(string name, params Type[] components)
-            : this(name, Array.Exists(components, t => typeof(RectTransform).IsAssignableFrom(t)))
-        {
-            foreach (Type type in components)
-            {
-                if (!typeof(Transform).IsAssignableFrom(type))
-                    AddComponent(type);
-            }
-        }
-
         internal GameObject(string name, bool rectTransform)
         {
             SetName(name);
@@ -44,6 +31,7 @@ namespace UnityEngine
         }
 
         public string tag { get; set; } = "Untagged";
+        public int layer { get; set; }
 
         public Transform transform { get { return m_transform; } }
 
@@ -130,16 +118,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in m_components)
-            {
-                if (type.IsInstanceOfType(c))
-                    return c;
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> found = new List<T>();
@@ -149,19 +127,6 @@ namespace UnityEngine
                     found.Add(t);
             }
             return found.ToArray();
-        }
-
-        /// <summary>
-        /// First active scene object with this name, in creation order.
-        /// </summary>
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject go in EngineCore.s_objects)
-            {
-                if (!go.m_destroyed && go.name == name && go.activeInHierarchy)
-                    return go;
-            }
-            return null;
         }
     }
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
         Escape = 27
     }
 
@@ -27,11 +26,6 @@ namespace UnityEngine
         public static bool GetMouseButton(int button)
         {
             return button == 0 && s_down;
-        }
-
-        public static bool GetMouseButtonDown(int button)
-        {
-            return button == 0 && s_pressThisFrame;
         }
 
         public static bool GetKeyDown(KeyCode key)

@@ -50,6 +50,7 @@ namespace UnityEngine
             GameObject copy = new GameObject(source.name, source.m_transform is RectTransform);
             copy.m_activeSelf = source.m_activeSelf;
             copy.tag = source.tag;
+            copy.layer = source.layer;
             map[source] = copy;
             map[source.m_transform] = copy.m_transform;
             pairs.Add((source.m_transform, copy.m_transform));

@@ -28,8 +28,6 @@ namespace UnityEngine
 
         internal virtual void SetName(string value) { m_name = value; }
 
-        public int GetInstanceID() { return m_id; }
-
         public static implicit operator bool(Object o)
         {
             return !ReferenceEquals(o, null) && !o.m_destroyed;
@@ -79,16 +77,6 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target)
         {
             EngineCore.KeepOnLoad(target);
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Clone(original, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Clone(original, true, position, rotation);
         }
 
         public static T Instantiate<T>(T original) where T : Object

@@ -225,14 +225,14 @@ namespace UnityEngine
 
         /// <summary>
         /// A press calls OnMouseDown on the scripts of the collider under the pointer (the one
-        /// created last when several are).
+        /// created last when several are); colliders on the Ignore Raycast layer (2) take no press.
         /// </summary>
         internal static void MouseDown(Vector3 pointer)
         {
             Collider2D hit = null;
             foreach (Collider2D c in EngineCore.s_colliders)
             {
-                if (Takes(c) && (hit == null || c.m_id > hit.m_id) && Contains(c.WorldShape(), pointer.x, pointer.y))
+                if (Takes(c) && c.m_gameObject.layer != 2 && (hit == null || c.m_id > hit.m_id) && Contains(c.WorldShape(), pointer.x, pointer.y))
                     hit = c;
             }
             if (hit == null)
