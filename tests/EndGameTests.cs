@@ -15,15 +15,14 @@ public class EndGameTests
     {
         var game = GameRun.Launch();
         before?.Invoke(game);
-        game.Do("wait 1", "click LanguageMenu SwitchLanguage usa", "wait 2", "click TutorialView Hidetutorial", "click Menu SurvivalGame", "wait 2");
+        game.ToMenu().Do("click Menu SurvivalGame", "wait 2");
         return game;
     }
 
     // The run's points, as merges would add them.
     static void Score(GameRun game, int points)
     {
-        object stats = game.Call("GameStats", "GetInstance");
-        stats.GetType().GetMethod("AddScore").Invoke(stats, new object[] { points });
+        game.Invoke(game.Call("GameStats", "GetInstance"), "AddScore", points);
     }
 
     // The circles escaping at the top take the three lives; the results screen fades in and settles.

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -22,7 +21,7 @@ public class EngineTests
         Assert.DoesNotContain("Transition", Panels(game.Do("wait 0.2", "show")));
 
         int runs = 0;
-        Invoke(game.Call("TransitionEffect", "GeInstance"), "Blackout", (Action)(() => runs++));
+        game.Invoke(game.Call("TransitionEffect", "GeInstance"), "Blackout", (Action)(() => runs++));
         Assert.Contains("Transition", Panels(game.Do("wait 0.1", "show")));
         Assert.Equal(0, runs);
         game.Do("wait 0.2");
@@ -60,7 +59,7 @@ public class EngineTests
         object spawner = game.Call("CircleSpawner", "GetInstance");
         int[] Rise()
         {
-            Spawn(game, spawner, -300, -600, 1);
+            game.Spawn(-300, -600, 1);
             return new[] { "wait 0", "wait 0.02", "wait 0.2" }.Select(c => Circles(game.Do(c, "show")).Single().y).ToArray();
         }
         int[] first = Rise();
@@ -68,14 +67,14 @@ public class EngineTests
 
         // Killed, it stops and goes back to the pool: the next spawn reuses it, moving once a step.
         object circle = ((IList)Prop(spawner, "Circles"))[0];
-        Invoke(circle, "KillCircle");
+        game.Invoke(circle, "KillCircle");
         Assert.Empty(Circles(game.Do("wait 0.1", "show")));
         Assert.Equal(first, Rise());
         Assert.Same(circle, ((IList)Prop(spawner, "Circles"))[0]);
 
         // Six circles are pooled: the seventh is a copy of the prefab that rises and can be held.
         for (int i = 1; i < 7; i++)
-            Spawn(game, spawner, -300 + 150 * (i % 5), i < 5 ? -600 : -450, 1);
+            game.Spawn(-300 + 150 * (i % 5), i < 5 ? -600 : -450, 1);
         object copy = ((IList)Prop(spawner, "Circles"))[6];
         object copyObject = Prop(copy, "gameObject");
         Assert.Equal("Circle(Clone)", Prop(copyObject, "name"));
@@ -92,9 +91,8 @@ public class EngineTests
     public void TwoTouchingCirclesStartOneMerge()
     {
         using var game = SurvivalWithoutSpawning();
-        object spawner = game.Call("CircleSpawner", "GetInstance");
-        Spawn(game, spawner, 0, -600, 2);
-        Spawn(game, spawner, 0, -560, 3);
+        game.Spawn(0, -600, 2);
+        game.Spawn(0, -560, 3);
 
         string shown = game.Do("wait 1", "show");
 
@@ -119,16 +117,10 @@ public class EngineTests
     // In a Survival run with the spawner stopped, so that only the test's circles are on the field.
     static GameRun SurvivalWithoutSpawning()
     {
-        var game = GameRun.Launch();
-        game.Do("wait 1", "click LanguageMenu SwitchLanguage usa", "wait 2", "click Menu SurvivalGame", "wait 1");
-        Invoke(game.Call("CircleSpawner", "GetInstance"), "StopSpawn");
+        var game = GameRun.InMenu();
+        game.Do("click Menu SurvivalGame", "wait 1");
+        game.Invoke(game.Call("CircleSpawner", "GetInstance"), "StopSpawn");
         return game;
-    }
-
-    static void Spawn(GameRun game, object spawner, float x, float y, int points)
-    {
-        object position = Activator.CreateInstance(game.Type("UnityEngine.Vector2"), x, y);
-        Invoke(spawner, "SpawnCircleAtLocation", position, points, false);
     }
 
     static List<(int x, int y, int points)> Circles(string shown)
@@ -152,11 +144,5 @@ public class EngineTests
     static object Prop(object target, string name)
     {
         return target.GetType().GetProperty(name).GetValue(target);
-    }
-
-    static object Invoke(object target, string method, params object[] args)
-    {
-        return target.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
-            .First(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(target, args);
     }
 }

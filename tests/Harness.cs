@@ -64,6 +64,19 @@ public sealed class GameRun : IDisposable
         return new GameRun(Directory.CreateTempSubdirectory("game").FullName, new string[0], false);
     }
 
+    /// <summary>A first start, settings as for Launch, with English picked and the first-visit tutorial closed.</summary>
+    public static GameRun InMenu(params string[] settings)
+    {
+        return Launch(settings).ToMenu();
+    }
+
+    /// <summary>On a first start: picks English, waits for the menu and closes the first-visit tutorial.</summary>
+    public GameRun ToMenu()
+    {
+        Do("wait 1", "click LanguageMenu SwitchLanguage usa", "wait 2", "click TutorialView Hidetutorial");
+        return this;
+    }
+
     public GameRun Relaunch()
     {
         return new GameRun(DataDir, m_settings, true);
@@ -101,6 +114,20 @@ public sealed class GameRun : IDisposable
         const BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static;
         FieldInfo field = Type(type).GetField(member, flags);
         return field != null ? field.GetValue(null) : Type(type).GetProperty(member, flags).GetValue(null);
+    }
+
+    /// <summary>Calls a method of one of the game's objects, picked by name and argument count.</summary>
+    public object Invoke(object target, string method, params object[] args)
+    {
+        return target.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+            .First(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(target, args);
+    }
+
+    /// <summary>Has the game's spawner put a circle worth `points` at x, y.</summary>
+    public void Spawn(float x, float y, int points)
+    {
+        object position = Activator.CreateInstance(Type("UnityEngine.Vector2"), x, y);
+        Invoke(Call("CircleSpawner", "GetInstance"), "SpawnCircleAtLocation", position, points, false);
     }
 
     private static string Capture(Action action)

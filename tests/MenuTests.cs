@@ -78,7 +78,7 @@ public class MenuTests
         object manager = game.Call("GameManager", "GetInstance");
         foreach (string flash in new[] { "Explode", "ReviveGame" })
         {
-            Invoke(manager, flash);
+            game.Invoke(manager, flash);
             Assert.Contains("background: RGBA(1.000, 1.000, 1.000, 1.000)", game.Do("wait 0.3", "show"));
             Assert.Contains(red, game.Do("wait 0.4", "show"));
         }
@@ -86,10 +86,10 @@ public class MenuTests
         // A double points bubble taken: the background bubbles are tinted for its 5 s.
         object spawner = game.Call("CircleSpawner", "GetInstance");
         object doublePoints = ((IList)spawner.GetType().GetField("m_powerUps", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(spawner))[0];
-        Invoke(spawner, "SpawnCirclePowerUpAtLocation", Activator.CreateInstance(game.Type("UnityEngine.Vector2"), 0f, -600f), doublePoints);
+        game.Invoke(spawner, "SpawnCirclePowerUpAtLocation", Activator.CreateInstance(game.Type("UnityEngine.Vector2"), 0f, -600f), doublePoints);
         object circle = ((IList)spawner.GetType().GetProperty("Circles").GetValue(spawner)).Cast<object>()
             .Single(c => c.GetType().GetProperty("PowerUp").GetValue(c) != null);
-        Invoke(circle, "PickUpCircle");
+        game.Invoke(circle, "PickUpCircle");
         Assert.All(Bubbles(game.Do("wait 0.1", "show")), b => Assert.Equal("RGBA(1.000, 0.900, 0.500, 0.650)", b.color));
         Assert.All(Bubbles(game.Do("wait 5", "show")), b => Assert.Equal("RGBA(1.000, 1.000, 1.000, 0.300)", b.color));
 
@@ -125,11 +125,5 @@ public class MenuTests
     {
         return Regex.Matches(shown, @"^bubble x=-?\d+ y=(-?\d+) color=(.*)$", RegexOptions.Multiline)
             .Select(m => (int.Parse(m.Groups[1].Value), m.Groups[2].Value)).ToArray();
-    }
-
-    static void Invoke(object target, string method, params object[] args)
-    {
-        target.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
-            .First(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(target, args);
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Xunit;
 
@@ -12,16 +11,9 @@ public class PowerUpTests
 
     static GameRun Start(string mode, int seed)
     {
-        var game = GameRun.Launch("GAME_SEED=" + seed);
-        game.Do("wait 1", "click LanguageMenu SwitchLanguage usa", "wait 2", "click TutorialView Hidetutorial", "click Menu " + mode);
+        var game = GameRun.InMenu("GAME_SEED=" + seed);
+        game.Do("click Menu " + mode);
         return game;
-    }
-
-    static void Spawn(GameRun game, float x, float y, int points)
-    {
-        object spawner = game.Call("CircleSpawner", "GetInstance");
-        object position = Activator.CreateInstance(game.Type("UnityEngine.Vector2"), x, y);
-        spawner.GetType().GetMethod("SpawnCircleAtLocation").Invoke(spawner, new object[] { position, points, false });
     }
 
     static string[] Lines(string show, string start) => show.Split('\n').Where(l => l.StartsWith(start)).ToArray();
@@ -31,7 +23,7 @@ public class PowerUpTests
     {
         using var game = Start("SurvivalGame", 27);
         Assert.Contains("circle x=-50 y=-574 points=0 state=Free powerup=Freeze", game.Do("wait 9", "show"));
-        Spawn(game, -50, -540, 1);
+        game.Spawn(-50, -540, 1);
 
         string frozen = game.Do("wait 0.1", "show");
         Assert.Equal(4, Lines(frozen, "circle ").Count(l => l.Contains("state=Frozen")));
@@ -55,7 +47,7 @@ public class PowerUpTests
     {
         using var game = Start("TimedGame", 2);
         Assert.Contains("circle x=-159 y=-620 points=0 state=Free powerup=BlackHole", game.Do("wait 6", "show"));
-        Spawn(game, -159, -580, 1);
+        game.Spawn(-159, -580, 1);
 
         // The merge scores 1 and its new circle at the spot is taken at once; the two others are on the way.
         string pulling = game.Do("wait 0.1", "show");
@@ -83,7 +75,7 @@ public class PowerUpTests
     {
         using var game = Start("TimedGame", 1);
         game.Do("wait 6");
-        Spawn(game, -203, -580, 1);
+        game.Spawn(-203, -580, 1);
 
         Assert.Contains("circle x=266 y=151 ", game.Do("wait 0.2", "show"));
         Assert.Contains("circle x=266 y=218 ", game.Do("wait 1", "show"));
@@ -102,7 +94,7 @@ public class PowerUpTests
     {
         using var game = Start("TimedGame", 6);
         Assert.Contains("circle x=126 y=-574 points=0 state=Free powerup=DoublePoints", game.Do("wait 9", "show"));
-        Spawn(game, 126, -540, 1);
+        game.Spawn(126, -540, 1);
 
         string running = game.Do("wait 3", "show");
         Assert.Contains("circle x=-73 y=-470 points=2", running);
@@ -121,23 +113,23 @@ public class PowerUpTests
         using (var survival = Start("SurvivalGame", 1))
         {
             Assert.Contains("lives: 2", survival.Do("wait 9.5", "show"));
-            Spawn(survival, 0, 0, 25);
-            Spawn(survival, 0, 20, 25);
+            survival.Spawn(0, 0, 25);
+            survival.Spawn(0, 20, 25);
             Assert.DoesNotContain("ExtraLife", survival.Do("wait 3", "show"));
-            Spawn(survival, 0, 0, 15);
-            Spawn(survival, 0, 20, 15);
+            survival.Spawn(0, 0, 15);
+            survival.Spawn(0, 20, 15);
             Assert.Contains("circle x=-92 y=-518 points=0 state=Free powerup=ExtraLife", survival.Do("wait 4.1", "show"));
-            Spawn(survival, -92, -490, 1);
+            survival.Spawn(-92, -490, 1);
             Assert.Contains("lives: 3", survival.Do("wait 0.2", "show"));
         }
         using var timed = Start("TimedGame", 1);
         timed.Do("wait 9.5");
-        Spawn(timed, 0, 0, 25);
-        Spawn(timed, 0, 20, 25);
+        timed.Spawn(0, 0, 25);
+        timed.Spawn(0, 20, 25);
         string bubble = timed.Do("wait 3.1", "show");
         Assert.Contains("timer: 47", bubble);
         Assert.Contains("circle x=296 y=-626 points=0 state=Free powerup=ExtraTime", bubble);
-        Spawn(timed, 296, -590, 1);
+        timed.Spawn(296, -590, 1);
         Assert.Contains("timer: 57", timed.Do("wait 0.2", "show"));
     }
 }

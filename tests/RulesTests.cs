@@ -39,7 +39,7 @@ public class RulesTests
         using var game = GameRun.Load();
         object controller = game.Call("LeaderboardController", "GetInstance");
         object survival = System.Enum.Parse(game.Type("GameManager+kind"), "Survival");
-        bool Higher(int points) => (bool)controller.GetType().GetMethod("HigherThanLocalScore").Invoke(controller, new[] { survival, points });
+        bool Higher(int points) => (bool)game.Invoke(controller, "HigherThanLocalScore", survival, points);
 
         Assert.True(Higher(1));
         Assert.False(Higher(0));

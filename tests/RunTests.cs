@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Xunit;
 
@@ -10,8 +9,8 @@ public class RunTests
 {
     static GameRun Start(string mode, int seed)
     {
-        var game = GameRun.Launch("GAME_SEED=" + seed);
-        game.Do("wait 1", "click LanguageMenu SwitchLanguage usa", "wait 2", "click TutorialView Hidetutorial", "click Menu " + mode);
+        var game = GameRun.InMenu("GAME_SEED=" + seed);
+        game.Do("click Menu " + mode);
         return game;
     }
 
@@ -41,9 +40,7 @@ public class RunTests
         Assert.Contains("lives: 2", game.Do("release", "wait 2", "show"));
 
         // A 9 from the game's spawner onto the 1 at x -262: 10 scores itself and every circle left.
-        object spawner = game.Call("CircleSpawner", "GetInstance");
-        object at = Activator.CreateInstance(game.Type("UnityEngine.Vector2"), -262f, -240f);
-        spawner.GetType().GetMethod("SpawnCircleAtLocation").Invoke(spawner, new object[] { at, 9, false });
+        game.Spawn(-262, -240, 9);
         string exploded = game.Do("wait 0.1", "show");
         Assert.Contains("label ScoreLabel: 15", exploded);
         Assert.Empty(Circles(exploded));

@@ -11,14 +11,6 @@ public class ServicesTests
 {
     private const string Friends = "FB_FRIENDS=10002:Ana,10003:Bruno";
 
-    // A first start with English picked and the first-visit tutorial closed.
-    private static GameRun StartInMenu(params string[] settings)
-    {
-        var game = GameRun.Launch(settings);
-        game.Do("wait 1", "click LanguageMenu SwitchLanguage usa", "wait 2", "click TutorialView Hidetutorial");
-        return game;
-    }
-
     // What the scoreboard server holds before the game asks it: "game<TAB>user<TAB>score" lines.
     // Scores the server holds, "Kind<TAB>user<TAB>score" a line, filed under the game's name for the kind.
     private static void ServerScores(GameRun game, params string[] lines)
@@ -34,15 +26,14 @@ public class ServicesTests
     private static string PlaySurvival(GameRun game, int points)
     {
         string output = game.Do("click Menu SurvivalGame", "wait 5");
-        object stats = game.Call("GameStats", "GetInstance");
-        stats.GetType().GetMethod("AddScore").Invoke(stats, new object[] { points });
+        game.Invoke(game.Call("GameStats", "GetInstance"), "AddScore", points);
         return output + game.Do("wait 40", "show");
     }
 
     [Fact]
     public void OptionsToggleSoundNotificationsLanguageAndFacebookAndOpenPages()
     {
-        using var game = StartInMenu();
+        using var game = GameRun.InMenu();
         string shown = game.Do("click Menu Options", "show");
         Assert.Contains("[push] subscription player-1 on", shown);
         Assert.Contains("icon SoundIcon: sound_on", shown);
@@ -95,7 +86,7 @@ public class ServicesTests
     [Fact]
     public void LeaderboardsAskForLoginThenShowBestScoresAndRankedFriendsAndWorldLists()
     {
-        using var game = StartInMenu(Friends);
+        using var game = GameRun.InMenu(Friends);
         ServerScores(game, "Survival\t10002\t40", "Survival\t10003\t90", "Survival\t20000\t500",
             "Survival\t10001\t55", "Timed\t10001\t33");
 
@@ -122,7 +113,7 @@ public class ServicesTests
     [Fact]
     public void AFailedLoginKeepsTheLoginPromptAndLabel()
     {
-        using var game = StartInMenu();
+        using var game = GameRun.InMenu();
         game.Type("Facebook.Unity.FB").GetField("FailNextLogin").SetValue(null, true);
         string shown = game.Do("click Menu Leaderboards", "click LeaderboardMode LoginFacebook", "wait 1", "show");
         Assert.Contains("[fb] login -> cancelled", shown);
@@ -138,7 +129,7 @@ public class ServicesTests
     [Fact]
     public void BeatingAFriendAsksToNotifyThemAndTheWorldLeaderIsNotified()
     {
-        using var game = StartInMenu(Friends);
+        using var game = GameRun.InMenu(Friends);
         ServerScores(game, "Survival\t20000\t50", "Survival\t10002\t40");
         File.AppendAllLines(Path.Combine(game.DataDir, "onesignal_players.txt"),
             new[] { "player-2\ton\tfacebook_id=10002", "player-3\ton\tfacebook_id=20000" });
@@ -159,7 +150,7 @@ public class ServicesTests
     [Fact]
     public void NobodyIsNotifiedForFriendsAlreadyBelowOrAWorldLeadThePlayerHolds()
     {
-        using var game = StartInMenu(Friends);
+        using var game = GameRun.InMenu(Friends);
         ServerScores(game, "Survival\t10001\t50", "Survival\t10002\t40");
         game.Do("click Menu Options", "click Options LoginFacebook", "click Options CloseOptions");
 
@@ -173,7 +164,7 @@ public class ServicesTests
     [Fact]
     public void GooglePlayGamesSignsInThenOpensThePanelAndItsScreens()
     {
-        using var game = StartInMenu();
+        using var game = GameRun.InMenu();
         string shown = game.Do("click Menu GC", "show");
         Assert.Contains("[gpg] sign-in ok", shown);
         Assert.Contains("panels: MainPanel, GameCenterPanel", shown);
@@ -186,7 +177,7 @@ public class ServicesTests
     [Fact]
     public void SignedOutOfGooglePlayGamesNoPanelOpensAndNothingIsPosted()
     {
-        using var game = StartInMenu();
+        using var game = GameRun.InMenu();
         game.Type("GooglePlayGames.PlayGamesPlatform").GetField("RefuseSignIn").SetValue(null, true);
         string shown = game.Do("click Menu GC", "show");
         Assert.Contains("[gpg] sign-in refused", shown);
@@ -201,7 +192,7 @@ public class ServicesTests
     [Fact]
     public void FacebookInviteSendsTheInviteLink()
     {
-        using var game = StartInMenu();
+        using var game = GameRun.InMenu();
         Assert.Contains("[fb] invite https://fb.me/", game.Do("click Menu FacebookInvite"));
     }
 }

@@ -12,13 +12,9 @@ public class StoreTests
 
     private static GameRun StartInMenu(int coins = 0)
     {
-        var game = GameRun.Launch();
-        game.Do("wait 1", "click LanguageMenu SwitchLanguage usa", "wait 2", "click TutorialView Hidetutorial");
+        var game = GameRun.InMenu();
         if (coins > 0)
-        {
-            object plugin = game.Call("SoomlaPlugin", "GetInstance");
-            plugin.GetType().GetMethod("GiveItem").Invoke(plugin, new object[] { "coins", coins });
-        }
+            game.Invoke(game.Call("SoomlaPlugin", "GetInstance"), "GiveItem", "coins", coins);
         return game;
     }
 

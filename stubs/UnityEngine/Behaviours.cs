@@ -51,7 +51,7 @@ namespace UnityEngine
         internal ScriptMessages m_messages;
         internal bool m_awoken;
         internal bool m_enabledState;
-        internal bool m_started;
+        internal bool m_startCalled;
         internal bool m_startQueued;
 
         /// <summary>

@@ -257,7 +257,7 @@ namespace UnityEngine
         {
             mb.m_enabledState = true;
             Send(mb, mb.m_messages.OnEnable, "OnEnable");
-            if (!mb.m_started && !mb.m_startQueued)
+            if (!mb.m_startCalled && !mb.m_startQueued)
             {
                 mb.m_startQueued = true;
                 s_startQueue.Add(mb);
@@ -369,9 +369,9 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in queue)
             {
                 mb.m_startQueued = false;
-                if (mb.m_destroyed || mb.m_started || !mb.m_enabledState)
+                if (mb.m_destroyed || mb.m_startCalled || !mb.m_enabledState)
                     continue;
-                mb.m_started = true;
+                mb.m_startCalled = true;
                 if (mb.m_messages.Start == null)
                     continue;
                 IEnumerator routine = null;
@@ -394,7 +394,7 @@ namespace UnityEngine
             for (int i = 0; i < count; i++)
             {
                 MonoBehaviour mb = s_updaters[i];
-                if (!mb.m_destroyed && mb.m_started && mb.m_enabledState)
+                if (!mb.m_destroyed && mb.m_startCalled && mb.m_enabledState)
                     Send(mb, mb.m_messages.Update, "Update");
             }
         }
