@@ -148,8 +148,7 @@ public static class Program
 		foreach (var go in live) {
 			var button = go.GetComponent<Button> ();
 			if (button != null && button.colors.normalColor.a > 0f) {
-				var c = button.colors.normalColor;
-				output.AppendLine (string.Format (CultureInfo.InvariantCulture, "button {0}: RGBA({1:0.000}, {2:0.000}, {3:0.000}, {4:0.000})", go.name, c.r, c.g, c.b, c.a));
+				output.AppendLine ("button " + go.name + ": " + button.colors.normalColor);
 			}
 		}
 		var locked = live.Where (go => go.GetComponent<Image> () != null && go.GetComponent<Image> ().sprite != null && go.GetComponent<Image> ().sprite.name == "lock").ToList ();
@@ -193,15 +192,12 @@ public static class Program
 		// The background bubbles behind every scene, with their tint.
 		foreach (var go in live.Where (go => go.GetComponent<SimpleCircle> () != null)) {
 			var position = go.transform.position;
-			var c = go.GetComponent<SpriteRenderer> ().color;
-			output.AppendLine (string.Format (CultureInfo.InvariantCulture, "bubble x={0} y={1} color=RGBA({2:0.000}, {3:0.000}, {4:0.000}, {5:0.000})",
-				(int)Math.Round (position.x), (int)Math.Round (position.y), c.r, c.g, c.b, c.a));
+			output.AppendLine (string.Format ("bubble x={0} y={1} color={2}",
+				(int)Math.Round (position.x), (int)Math.Round (position.y), go.GetComponent<SpriteRenderer> ().color));
 		}
 		var camera = Camera.main;
-		if (camera != null) {
-			var c = camera.backgroundColor;
-			output.AppendLine (string.Format (CultureInfo.InvariantCulture, "background: RGBA({0:0.000}, {1:0.000}, {2:0.000}, {3:0.000})", c.r, c.g, c.b, c.a));
-		}
+		if (camera != null)
+			output.AppendLine ("background: " + camera.backgroundColor);
 		Console.Out.Write (output.ToString ());
 	}
 }

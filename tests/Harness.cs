@@ -77,6 +77,14 @@ public sealed class GameRun : IDisposable
         return this;
     }
 
+    /// <summary>A first start on the given seed, played into a run of the mode ("SurvivalGame" or "TimedGame").</summary>
+    public static GameRun Playing(string mode, int seed)
+    {
+        GameRun game = InMenu("GAME_SEED=" + seed);
+        game.Do("click Menu " + mode);
+        return game;
+    }
+
     public GameRun Relaunch()
     {
         return new GameRun(DataDir, m_settings, true);

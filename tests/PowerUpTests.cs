@@ -9,19 +9,12 @@ public class PowerUpTests
 {
     const string Unpainted = "color=RGBA(1.000, 1.000, 1.000, 0.300)";
 
-    static GameRun Start(string mode, int seed)
-    {
-        var game = GameRun.InMenu("GAME_SEED=" + seed);
-        game.Do("click Menu " + mode);
-        return game;
-    }
-
     static string[] Lines(string show, string start) => show.Split('\n').Where(l => l.StartsWith(start)).ToArray();
 
     [Fact]
     public void FreezeStopsEveryCircleATapCollectsOneAndAtItsEndTheyMoveAgain()
     {
-        using var game = Start("SurvivalGame", 27);
+        using var game = GameRun.Playing("SurvivalGame", 27);
         Assert.Contains("circle x=-50 y=-574 points=0 state=Free powerup=Freeze", game.Do("wait 9", "show"));
         game.Spawn(-50, -540, 1);
 
@@ -45,7 +38,7 @@ public class PowerUpTests
     [Fact]
     public void BlackHoleDrawsTheCirclesToWhereItWasTakenAndScoresThemUntilItsEnd()
     {
-        using var game = Start("TimedGame", 2);
+        using var game = GameRun.Playing("TimedGame", 2);
         Assert.Contains("circle x=-159 y=-620 points=0 state=Free powerup=BlackHole", game.Do("wait 6", "show"));
         game.Spawn(-159, -580, 1);
 
@@ -73,7 +66,7 @@ public class PowerUpTests
     [Fact]
     public void SlowMotionHalvesTheSpeedForUnpausedTimeAndEndsWithTheRun()
     {
-        using var game = Start("TimedGame", 1);
+        using var game = GameRun.Playing("TimedGame", 1);
         game.Do("wait 6");
         game.Spawn(-203, -580, 1);
 
@@ -92,7 +85,7 @@ public class PowerUpTests
     [Fact]
     public void DoublePointsMakesNewCirclesWorthTwoUntilItsEnd()
     {
-        using var game = Start("TimedGame", 6);
+        using var game = GameRun.Playing("TimedGame", 6);
         Assert.Contains("circle x=126 y=-574 points=0 state=Free powerup=DoublePoints", game.Do("wait 9", "show"));
         game.Spawn(126, -540, 1);
 
@@ -110,7 +103,7 @@ public class PowerUpTests
     [Fact]
     public void AFullSpawnBarBringsALifeInSurvivalAndTimeInTimed()
     {
-        using (var survival = Start("SurvivalGame", 1))
+        using (var survival = GameRun.Playing("SurvivalGame", 1))
         {
             Assert.Contains("lives: 2", survival.Do("wait 9.5", "show"));
             survival.Spawn(0, 0, 25);
@@ -122,7 +115,7 @@ public class PowerUpTests
             survival.Spawn(-92, -490, 1);
             Assert.Contains("lives: 3", survival.Do("wait 0.2", "show"));
         }
-        using var timed = Start("TimedGame", 1);
+        using var timed = GameRun.Playing("TimedGame", 1);
         timed.Do("wait 9.5");
         timed.Spawn(0, 0, 25);
         timed.Spawn(0, 20, 25);

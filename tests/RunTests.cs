@@ -7,19 +7,12 @@ using Xunit;
 /// </summary>
 public class RunTests
 {
-    static GameRun Start(string mode, int seed)
-    {
-        var game = GameRun.InMenu("GAME_SEED=" + seed);
-        game.Do("click Menu " + mode);
-        return game;
-    }
-
     static string[] Circles(string show) => show.Split('\n').Where(l => l.StartsWith("circle ")).ToArray();
 
     [Fact]
     public void SurvivalMergeScoresTheSumAndRespawnsUnderTenAndTenExplodesTheBoard()
     {
-        using var game = Start("SurvivalGame", 3);
+        using var game = GameRun.Playing("SurvivalGame", 3);
         string start = game.Do("wait 6", "show");
         Assert.Contains("lives: 3", start);
         Assert.Contains("label LevelLabel: 1", start);
@@ -49,7 +42,7 @@ public class RunTests
     [Fact]
     public void ASkullMergeAndAnEscapeCostALifeAndTheLastLifeEndsTheRun()
     {
-        using var game = Start("SurvivalGame", 1);
+        using var game = GameRun.Playing("SurvivalGame", 1);
         // Lock the power-up circle, take the skull as target and swing it onto the 1 above it.
         string hit = game.Do("wait 8.6", "press -203 -260", "move 130 -637", "wait 0.1", "move 109 130", "wait 0.2", "show");
         Assert.Contains("lives: 2", hit);
@@ -66,7 +59,7 @@ public class RunTests
     [Fact]
     public void TimedRunCountsDownRedAtTheEndLosesNoLifeAndEndsAtZero()
     {
-        using var game = Start("TimedGame", 1);
+        using var game = GameRun.Playing("TimedGame", 1);
         string start = game.Do("wait 1", "show");
         Assert.Contains("timer: 59\n", start);
         Assert.Contains("circle x=266 y=-545", start);
@@ -89,7 +82,7 @@ public class RunTests
     [Fact]
     public void PauseStopsCirclesSpawningAndLevelsUntilResumedAndMenuLeavesTheRun()
     {
-        using var game = Start("SurvivalGame", 1);
+        using var game = GameRun.Playing("SurvivalGame", 1);
         string paused = game.Do("wait 7.9", "click GameManager PauseButton", "show");
         Assert.Contains("panels: GameplayGroup, PausePanel", paused);
         Assert.Equal(3, Circles(paused).Length);
