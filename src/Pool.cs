@@ -83,6 +83,7 @@ public class Pool<T> where T : MonoBehaviour
         foreach (var obj in list)
         {
             m_objects[obj] = false;
+            obj.gameObject.SetActive(false);
         }
     }
 }

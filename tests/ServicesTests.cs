@@ -108,6 +108,11 @@ public class ServicesTests
         Assert.Contains("label LeaderboardTitle: World\nlabel CardRank: 1\n", shown.Replace("\r", ""));
         Assert.Contains("label CardScore: 500\nlabel CardRank: 2\nlabel CardName: Bruno\nlabel CardScore: 90\nlabel CardRank: 3\n"
             + "label CardName: Player\nlabel CardScore: 55\nlabel CardRank: 4\nlabel CardName: Ana\nlabel CardScore: 40\n", shown.Replace("\r", ""));
+
+        // The world list needed a fourth card; back on the friends tab it is hidden again.
+        shown = game.Do("click LeaderboardView FriendsLeaderboards", "show");
+        Assert.Contains("label CardName: Ana\nlabel CardScore: 40\n", shown.Replace("\r", ""));
+        Assert.DoesNotContain("CardRank: 4", shown);
     }
 
     [Fact]

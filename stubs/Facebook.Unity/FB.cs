@@ -7,8 +7,8 @@ namespace Facebook.Unity {
 
     /// <summary>
     /// Answers at once (the real SDK answers later; FacebookPlugin copes with both).
-    /// Graph paths known: "/{id}" (name of the player or a friend) and "/{id}/picture..." (a blank
-    /// 50x50 texture), both only while logged in.
+    /// Graph paths known: "/{id}" (name of the player, a friend or an account that logged in here)
+    /// and "/{id}/picture..." (a blank 50x50 texture), both only while logged in.
     /// </summary>
     public static class FB {
 

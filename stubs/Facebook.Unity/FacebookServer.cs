@@ -1,4 +1,4 @@
-// Stand-in for Facebook's servers: the accounts the FB_USER / FB_FRIENDS settings describe, tokens and the saved session.
+// Stand-in for Facebook's servers: the accounts the FB_USER / FB_FRIENDS settings describe, every account that logged in, tokens and the saved session.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -35,13 +35,36 @@ namespace Facebook.Unity {
             }
         }
 
-        /// <summary>Name of the player or a friend; null for anyone else.</summary>
+        /// <summary>Name of the player, a friend or an account that logged in here; null for anyone else.</summary>
         public static string NameOf(string id) {
             if (Player.Key == id) {
                 return Player.Value;
             }
             string name;
-            return Friends.TryGetValue(id, out name) ? name : null;
+            if (Friends.TryGetValue(id, out name)) {
+                return name;
+            }
+            return Accounts.TryGetValue(id, out name) ? name : null;
+        }
+
+        // The accounts that logged in on this data folder, "id<TAB>name" a line.
+        private static string AccountsFile {
+            get { return Path.Combine(Application.persistentDataPath, "fb_accounts.txt"); }
+        }
+
+        private static Dictionary<string, string> Accounts {
+            get {
+                var accounts = new Dictionary<string, string>();
+                if (File.Exists(AccountsFile)) {
+                    foreach (string line in File.ReadAllLines(AccountsFile)) {
+                        string[] fields = line.Split('\t');
+                        if (fields.Length == 2) {
+                            accounts[fields[0]] = fields[1];
+                        }
+                    }
+                }
+                return accounts;
+            }
         }
 
         public static string TokenFor(string userId) {
@@ -72,6 +95,13 @@ namespace Facebook.Unity {
         public static void SaveSession(string userId) {
             Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllText(SessionFile, userId);
+            var accounts = Accounts;
+            accounts[userId] = Player.Value;
+            var lines = new List<string>();
+            foreach (var account in accounts) {
+                lines.Add(account.Key + "\t" + account.Value);
+            }
+            File.WriteAllLines(AccountsFile, lines);
         }
 
         public static void ClearSession() {
