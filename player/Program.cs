@@ -184,20 +184,30 @@ public static class Program
 				continue;
 			var position = go.transform.position;
 			var tagger = go.GetComponent<Tagger> ();
-			output.AppendLine (string.Format ("circle x={0} y={1} points={2} state={3} powerup={4} skull={5}",
+			output.AppendLine (string.Format ("circle x={0} y={1} points={2} state={3} powerup={4} skull={5} sprite={6}",
 				(int)Math.Round (position.x), (int)Math.Round (position.y), circle.Points, circle.State,
 				circle.PowerUp != null ? circle.PowerUp.GetType ().Name : "none",
-				tagger != null && tagger.Tags.Contains ("death") ? "yes" : "no"));
+				tagger != null && tagger.Tags.Contains ("death") ? "yes" : "no", go.GetComponent<SpriteRenderer> ().sprite?.name));
 		}
-		// The background bubbles behind every scene, with their tint.
+		// The background bubbles behind every scene, with their tint and sprite.
 		foreach (var go in live.Where (go => go.GetComponent<SimpleCircle> () != null)) {
 			var position = go.transform.position;
-			output.AppendLine (string.Format ("bubble x={0} y={1} color={2}",
-				(int)Math.Round (position.x), (int)Math.Round (position.y), go.GetComponent<SpriteRenderer> ().color));
+			output.AppendLine (string.Format ("bubble x={0} y={1} color={2} sprite={3}",
+				(int)Math.Round (position.x), (int)Math.Round (position.y), go.GetComponent<SpriteRenderer> ().color,
+				go.GetComponent<SpriteRenderer> ().sprite?.name));
 		}
 		var camera = Camera.main;
 		if (camera != null)
 			output.AppendLine ("background: " + camera.backgroundColor);
+		// The image Share writes: its medal (none while hidden) and the score's colour.
+		var watermark = live.FirstOrDefault (go => go.name == "WatermarkScore");
+		if (watermark != null && watermark.GetComponent<Text> ().text != "") {
+			var medal = live.FirstOrDefault (go => go.name == "WatermarkMedal")?.GetComponent<Image> ().sprite;
+			output.AppendLine ("watermark: medal=" + (medal != null ? medal.name : "none") + " color=" + watermark.GetComponent<Text> ().color);
+		}
+		// The listener's volume (the sound setting) and the music's pitch (slow motion).
+		output.AppendLine (string.Format (CultureInfo.InvariantCulture, "sound: volume={0} pitch={1:0.###}",
+			AudioListener.volume, SoundManager.GetInstance ().GetComponent<AudioSource> ().pitch));
 		Console.Out.Write (output.ToString ());
 	}
 }

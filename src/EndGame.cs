@@ -202,6 +202,8 @@ public class EndGame : MonoBehaviour {
 
 		m_score.text = score.ToString();
 
+		m_screenshotView.Setup(m_gameManager.Kind, score);
+
 		m_gameModeText.text = (m_gameManager.Kind == GameManager.kind.Survival ? 
 			Localization.CurrentLanguage.GetString("SURVIVAL_GAME") : 
 			Localization.CurrentLanguage.GetString("TIMED_GAME")
@@ -566,8 +568,6 @@ public class EndGame : MonoBehaviour {
 		);
 
 		string shareText = string.Format(Localization.CurrentLanguage.GetString("SCREENSHOT_TEXT"), m_gameStats.Score, gameMode);
-
-		m_screenshotView.Setup(m_gameManager.Kind, m_gameStats.Score);
 		
 		m_takeScreenshot.Screenshot(shareText, this.addAction(() => {
 

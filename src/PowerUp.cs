@@ -18,6 +18,9 @@ public abstract class PowerUp : MonoBehaviour
 	[SerializeField]
 	protected GameObject m_icon;
 
+	// The power-up whose colour the background circles show: only it takes the colour away.
+	private static PowerUp s_painting;
+
 	private bool m_running;
 	private bool m_paused;
 
@@ -51,6 +54,7 @@ public abstract class PowerUp : MonoBehaviour
 		TakeIconBack ();
 
 		m_running = true;
+		s_painting = this;
 		m_backgroundController.Paint (m_color);
 		StartEffect ();
 
@@ -64,7 +68,8 @@ public abstract class PowerUp : MonoBehaviour
 
 		if (m_running) {
 			m_running = false;
-			m_backgroundController.Unpaint ();
+			if (s_painting == this)
+				m_backgroundController.Unpaint ();
 			EndEffect ();
 		}
 

@@ -60,6 +60,9 @@ public class EndGameTests
         Assert.Contains("label CardScore: 60", ranked);
         Assert.DoesNotContain("EndGameFacebookText", ranked);
 
+        // The shared image keeps the rank that came with the rankings: first, gold, the first colour.
+        Assert.Contains("watermark: medal=medal_gold color=RGBA(0.200, 0.600, 1.000, 1.000)", game.Do("click EndGame TakeScreenshot", "show"));
+
         string retried = game.Do("click EndGame RetryButton", "wait 1", "show");
         Assert.DoesNotContain("EndGamePanel", retried);
         Assert.Contains("label ScoreLabel: 0", retried);

@@ -123,7 +123,7 @@ public class MenuTests
 
     static (int y, string color)[] Bubbles(string shown)
     {
-        return Regex.Matches(shown, @"^bubble x=-?\d+ y=(-?\d+) color=(.*)$", RegexOptions.Multiline)
+        return Regex.Matches(shown, @"^bubble x=-?\d+ y=(-?\d+) color=(.*) sprite=", RegexOptions.Multiline)
             .Select(m => (int.Parse(m.Groups[1].Value), m.Groups[2].Value)).ToArray();
     }
 }

@@ -116,13 +116,18 @@ public class PowerUpTests
             Assert.Contains("lives: 3", survival.Do("wait 0.2", "show"));
         }
         using var timed = GameRun.Playing("TimedGame", 1);
-        timed.Do("wait 9.5");
+        timed.Do("wait 1");
         timed.Spawn(0, 0, 25);
         timed.Spawn(0, 20, 25);
-        string bubble = timed.Do("wait 3.1", "show");
-        Assert.Contains("timer: 47", bubble);
-        Assert.Contains("circle x=296 y=-626 points=0 state=Free powerup=ExtraTime", bubble);
-        timed.Spawn(296, -590, 1);
-        Assert.Contains("timer: 57", timed.Do("wait 0.2", "show"));
+        string bubble = timed.Do("wait 5", "show");
+        Assert.Contains("timer: 54", bubble);
+        Assert.Contains("circle x=109 y=-245 points=0 state=Free powerup=ExtraTime", bubble);
+        timed.Spawn(109, -215, 1);
+        Assert.Contains("timer: 64", timed.Do("wait 0.2", "show"));
+
+        // Slow motion taken while the special bubble runs keeps its colour after the special bubble ends.
+        timed.Do("wait 0.8");
+        timed.Spawn(-203, -450, 1);
+        Assert.All(Lines(timed.Do("wait 4.5", "show"), "bubble "), l => Assert.Contains("color=RGBA(0.500, 1.000, 0.750, 0.650)", l));
     }
 }

@@ -47,7 +47,8 @@ public class RunTests
         string hit = game.Do("wait 8.6", "press -203 -260", "move 130 -637", "wait 0.1", "move 109 130", "wait 0.2", "show");
         Assert.Contains("lives: 2", hit);
         Assert.Contains("label ScoreLabel: 0", hit);
-        Assert.Equal(new[] { "circle x=266 y=549 points=1 state=Free powerup=none skull=no", "circle x=-203 y=-216 points=0 state=Free powerup=SlowMotion skull=no" }, Circles(hit));
+        Assert.Equal(new[] { "circle x=266 y=549 points=1 state=Free powerup=none skull=no sprite=bubble_regular_normal",
+            "circle x=-203 y=-216 points=0 state=Free powerup=SlowMotion skull=no sprite=bubble_regular_normal" }, Circles(hit));
 
         Assert.Contains("lives: 1", game.Do("release", "wait 1", "show"));
         string over = game.Do("wait 6", "show");
