@@ -41,6 +41,7 @@ public sealed class GameRun : IDisposable
         Environment.SetEnvironmentVariable("GAME_SEED", "1");
         Environment.SetEnvironmentVariable("FB_USER", null);
         Environment.SetEnvironmentVariable("FB_FRIENDS", null);
+        Environment.SetEnvironmentVariable("GPG_REFUSE_SIGN_IN", null);
         foreach (string setting in settings)
         {
             int equals = setting.IndexOf('=');

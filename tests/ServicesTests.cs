@@ -182,8 +182,7 @@ public class ServicesTests
     [Fact]
     public void SignedOutOfGooglePlayGamesNoPanelOpensAndNothingIsPosted()
     {
-        using var game = GameRun.InMenu();
-        game.Type("GooglePlayGames.PlayGamesPlatform").GetField("RefuseSignIn").SetValue(null, true);
+        using var game = GameRun.InMenu("GPG_REFUSE_SIGN_IN=1");
         string shown = game.Do("click Menu GC", "show");
         Assert.Contains("[gpg] sign-in refused", shown);
         Assert.DoesNotContain("GameCenterPanel", shown);

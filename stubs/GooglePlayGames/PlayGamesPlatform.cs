@@ -8,13 +8,10 @@ using UnityEngine.SocialPlatforms;
 namespace GooglePlayGames {
 
     /// <summary>
-    /// Sign-in answers yes unless a test set RefuseSignIn. Scores, achievements and the screens
-    /// need a signed-in user; otherwise reports answer false and screens do not open.
+    /// Sign-in answers yes unless the setting GPG_REFUSE_SIGN_IN is 1. Scores, achievements and the
+    /// screens need a signed-in user; otherwise reports answer false and screens do not open.
     /// </summary>
     public class PlayGamesPlatform : ISocialPlatform {
-
-        /// <summary>Test hook: while true, sign-in answers no.</summary>
-        public static bool RefuseSignIn;
 
         public static bool DebugLogEnabled { get; set; }
 
@@ -77,7 +74,7 @@ namespace GooglePlayGames {
 
             public void Authenticate(Action<bool> callback) {
                 if (!authenticated) {
-                    authenticated = !RefuseSignIn;
+                    authenticated = Environment.GetEnvironmentVariable("GPG_REFUSE_SIGN_IN") != "1";
                     Console.WriteLine(authenticated ? "[gpg] sign-in ok" : "[gpg] sign-in refused");
                 }
                 if (callback != null) {

@@ -1,7 +1,6 @@
 // Stand-in for the Soomla store SDK: the market's billing service. It answers unpaid (cancelled) unless a test's own call pays.
 using System;
 using System.Collections.Generic;
-using System.IO;
 
 namespace Soomla.Store
 {
@@ -10,12 +9,9 @@ namespace Soomla.Store
 		private static bool s_paid;
 
 		/// <summary>
-		/// The billing account's record of what it keeps for the player (not the game's own data).
+		/// What was paid in this run, kept in memory only: no file can own an item.
 		/// </summary>
-		private static string FilePath
-		{
-			get { return Path.Combine(UnityEngine.Application.persistentDataPath, "billing_owned.txt"); }
-		}
+		private static List<string> s_owned = new List<string>();
 
 		/// <summary>
 		/// Only for a test's own code: from then on in this run, market purchases are paid. Every run starts unpaid.
@@ -26,21 +22,15 @@ namespace Soomla.Store
 		}
 
 		/// <summary>
-		/// A paid item that is not consumable is kept, so a restore gives it back.
+		/// A paid item that is not consumable is kept for this run, so a restore gives it back.
 		/// </summary>
 		public static bool Buy(string productId, bool consumable)
 		{
 			Console.WriteLine("[billing] buy " + productId + " -> " + (s_paid ? "paid" : "cancelled"));
 
-			if (s_paid && !consumable)
+			if (s_paid && !consumable && !s_owned.Contains(productId))
 			{
-				List<string> owned = Owned();
-				if (!owned.Contains(productId))
-				{
-					owned.Add(productId);
-					Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-					File.WriteAllLines(FilePath, owned);
-				}
+				s_owned.Add(productId);
 			}
 
 			return s_paid;
@@ -48,18 +38,8 @@ namespace Soomla.Store
 
 		public static List<string> Restore()
 		{
-			List<string> owned = Owned();
-			Console.WriteLine("[billing] restore -> " + (owned.Count == 0 ? "nothing" : string.Join(",", owned)));
-			return owned;
-		}
-
-		private static List<string> Owned()
-		{
-			if (!File.Exists(FilePath))
-			{
-				return new List<string>();
-			}
-			return new List<string>(File.ReadAllLines(FilePath));
+			Console.WriteLine("[billing] restore -> " + (s_owned.Count == 0 ? "nothing" : string.Join(",", s_owned)));
+			return new List<string>(s_owned);
 		}
 	}
 }
