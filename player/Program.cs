@@ -192,18 +192,18 @@ public static class Program
 		// The background bubbles behind every scene, with their tint and sprite.
 		foreach (var go in live.Where (go => go.GetComponent<SimpleCircle> () != null)) {
 			var position = go.transform.position;
+			var renderer = go.GetComponent<SpriteRenderer> ();
 			output.AppendLine (string.Format ("bubble x={0} y={1} color={2} sprite={3}",
-				(int)Math.Round (position.x), (int)Math.Round (position.y), go.GetComponent<SpriteRenderer> ().color,
-				go.GetComponent<SpriteRenderer> ().sprite?.name));
+				(int)Math.Round (position.x), (int)Math.Round (position.y), renderer.color, renderer.sprite?.name));
 		}
 		var camera = Camera.main;
 		if (camera != null)
 			output.AppendLine ("background: " + camera.backgroundColor);
 		// The image Share writes: its medal (none while hidden) and the score's colour.
-		var watermark = live.FirstOrDefault (go => go.name == "WatermarkScore");
-		if (watermark != null && watermark.GetComponent<Text> ().text != "") {
+		var watermark = live.FirstOrDefault (go => go.name == "WatermarkScore")?.GetComponent<Text> ();
+		if (watermark != null && watermark.text != "") {
 			var medal = live.FirstOrDefault (go => go.name == "WatermarkMedal")?.GetComponent<Image> ().sprite;
-			output.AppendLine ("watermark: medal=" + (medal != null ? medal.name : "none") + " color=" + watermark.GetComponent<Text> ().color);
+			output.AppendLine ("watermark: medal=" + (medal != null ? medal.name : "none") + " color=" + watermark.color);
 		}
 		// The listener's volume (the sound setting) and the music's pitch (slow motion).
 		output.AppendLine (string.Format (CultureInfo.InvariantCulture, "sound: volume={0} pitch={1:0.###}",

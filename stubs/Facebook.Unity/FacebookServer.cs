@@ -47,7 +47,7 @@ namespace Facebook.Unity {
             return Accounts.TryGetValue(id, out name) ? name : null;
         }
 
-        // The accounts that logged in on this data folder, "id<TAB>name" a line.
+        // The accounts that logged in on this data folder, "id:Name" a line.
         private static string AccountsFile {
             get { return Path.Combine(Application.persistentDataPath, "fb_accounts.txt"); }
         }
@@ -57,10 +57,8 @@ namespace Facebook.Unity {
                 var accounts = new Dictionary<string, string>();
                 if (File.Exists(AccountsFile)) {
                     foreach (string line in File.ReadAllLines(AccountsFile)) {
-                        string[] fields = line.Split('\t');
-                        if (fields.Length == 2) {
-                            accounts[fields[0]] = fields[1];
-                        }
+                        var account = Parse(line);
+                        accounts[account.Key] = account.Value;
                     }
                 }
                 return accounts;
@@ -99,7 +97,7 @@ namespace Facebook.Unity {
             accounts[userId] = Player.Value;
             var lines = new List<string>();
             foreach (var account in accounts) {
-                lines.Add(account.Key + "\t" + account.Value);
+                lines.Add(account.Key + ":" + account.Value);
             }
             File.WriteAllLines(AccountsFile, lines);
         }
