@@ -111,9 +111,8 @@ public class AppodealPlugin : MonoBehaviour {
 
 	public void HideBanner()
 	{
-		// Only the top banner is hidden; a bottom banner shown with ShowBanner(true) stays
-		// visible.
-		Appodeal.hide (Appodeal.BANNER_TOP);
+		// Hides the banner wherever ShowBanner put it, top or bottom.
+		Appodeal.hide (Appodeal.BANNER_TOP | Appodeal.BANNER_BOTTOM);
 	}
 
 	/// <summary>

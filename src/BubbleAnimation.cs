@@ -69,5 +69,7 @@ public class BubbleAnimation : MonoBehaviour
     {
         if (m_sequence != null)
             m_sequence.Kill(false);
+        if (m_shakeTween != null)
+            m_shakeTween.Kill(false);
     }
 }

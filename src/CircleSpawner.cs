@@ -172,12 +172,12 @@ public class CircleSpawner : MonoBehaviour
 
 					bool doublePoints = CheckIfPowerUpActive (typeof(DoublePoints));
 
-					// Range(0,100) on ints yields 0..99 and the test uses <=, so a chance of 5
-					// passes on 6 of 100 rolls.
-					bool maySpawnDeathCircle = timeNow >= deathCircleStart && UnityEngine.Random.Range (0, 100) <= m_difficultManager.ChanceOfDeathCircle;
+					// Range(0,100) on ints yields 0..99 and the test uses <, so a chance of 5
+					// passes on 5 of 100 rolls.
+					bool maySpawnDeathCircle = timeNow >= deathCircleStart && UnityEngine.Random.Range (0, 100) < m_difficultManager.ChanceOfDeathCircle;
 					// A new power-up is offered only while none is held; the slot clears when that
 					// power-up resets.
-					bool maySpawnPoweUp = timeNow >= powerUpStart && UnityEngine.Random.Range (0, 100) <= m_difficultManager.ChanceOfPowerUp(m_gameManager.Kind) && m_activePowerUp == null;
+					bool maySpawnPoweUp = timeNow >= powerUpStart && UnityEngine.Random.Range (0, 100) < m_difficultManager.ChanceOfPowerUp(m_gameManager.Kind) && m_activePowerUp == null;
 
 					// A special power-up from a filled spawn bar takes priority over death and
 					// power-up rolls, and is spent on this spawn.
@@ -192,11 +192,11 @@ public class CircleSpawner : MonoBehaviour
 		
 						int powerUpIndex = -1;
 
-						// Never repeats the previous power-up; with a single entry in m_powerUps
-						// this loop cannot end.
+						// Never repeats the previous power-up, unless m_powerUps holds a single
+						// entry.
 						do {
 							powerUpIndex = UnityEngine.Random.Range (0, m_powerUps.Length);
-						} while (powerUpIndex == prevPowerUp);
+						} while (powerUpIndex == prevPowerUp && m_powerUps.Length > 1);
 
 						prevPowerUp = powerUpIndex;
 		

@@ -17,7 +17,7 @@ public class CircleView : MonoBehaviour
 
 	protected virtual void Awake ()
 	{
-		// Subscribed in Awake, yet nothing here unsubscribes it.
+		// Subscribed in Awake and unsubscribed in OnDestroy.
 		m_skinController.OnSpriteChanged += ChangeSprite;
 
 		m_circle = GetComponent<Circle> ();
@@ -104,7 +104,8 @@ public class CircleView : MonoBehaviour
 		}
 	}
 
-	void OnDestroy () {
+	protected virtual void OnDestroy () {
+		m_skinController.OnSpriteChanged -= ChangeSprite;
 		GameManager.GetInstance().OnGamePausedEvent -= PausedGame;
 	}
 }

@@ -39,7 +39,8 @@ public class CircleViewWithText : CircleView
 		m_pulseTexting.StopPulse ();
 	}
 
-	void OnDestroy () {
+	protected override void OnDestroy () {
+		base.OnDestroy ();
 		m_circle.OnPointsDoubledStarted -= StartDoublePoint;
 		m_circle.OnPointsDoubledEnded -= StopDoublePoint;
 	}

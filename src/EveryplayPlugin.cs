@@ -154,6 +154,7 @@ public class EveryplayPlugin : MonoBehaviour {
 
     public void OnDestroy() {
         if (Everyplay.IsSupported()) {
+            Everyplay.ReadyForRecording -= OnReadyForRecording;
             Everyplay.RecordingStarted -= OnRecordingStarted;
             Everyplay.RecordingStopped -= OnRecordingStoppedd;
         }

@@ -147,6 +147,7 @@ public class FacebookPlugin {
 
                 Facebook.Unity.FB.API("/" + fbID, Facebook.Unity.HttpMethod.GET,  delegate (Facebook.Unity.IGraphResult result) {
 
+                    string res = string.Empty;
                     try {
                         if (string.IsNullOrEmpty(result.Error)) {
 
@@ -155,18 +156,17 @@ public class FacebookPlugin {
                             }
 
                             // A missing name key or a non-string value throws and ends in the
-                            // catch, which reports an empty string.
-                            string res = (string)result.ResultDictionary["name"];
+                            // catch, which leaves the name empty.
+                            res = (string)result.ResultDictionary["name"];
                             m_cache[fbID].Name = res;
-                            userName.Run(res);
-                        }
-                        else {
-                            userName.Run(string.Empty);
                         }
                     }
                     catch {
-                        userName.Run(string.Empty);        
+                        res = string.Empty;
                     }
+                    // Called once, outside the try, so an exception in the callback is not taken
+                    // for a failed request.
+                    userName.Run(res);
                 });
             });
         }
@@ -179,6 +179,7 @@ public class FacebookPlugin {
 		} else {
 			InitFacebook(delegate {
 				Facebook.Unity.FB.API ("/" + fbID + "/picture?type=square", Facebook.Unity.HttpMethod.GET, delegate (Facebook.Unity.IGraphResult result) {
+					Sprite res = null;
 					try {
 						if (string.IsNullOrEmpty (result.Error)) {
 
@@ -187,18 +188,16 @@ public class FacebookPlugin {
 							}
 
 							Texture2D texture = result.Texture;
-							// Pivot is given in texture pixels, e.g. a 50x50 picture gives
-							// (25,25), even though Sprite.Create reads pivot as a 0 to 1 fraction.
-							Sprite res = Sprite.Create (texture, new Rect (0, 0, (float)texture.width, (float)texture.height), new Vector2 (texture.width / 2, texture.height / 2));
+							// Pivot is the centre, as Sprite.Create reads it: a 0 to 1 fraction.
+							res = Sprite.Create (texture, new Rect (0, 0, (float)texture.width, (float)texture.height), new Vector2 (0.5f, 0.5f));
 							m_cache [fbID].Picture = res;
-							sprite.Run (res);
-						} else {
-							sprite.Run (null);
 						}
 					} catch {
 						// Callers get null for both an error result and an exception.
-						sprite.Run (null);
+						res = null;
 					}
+					// Called once, outside the try, as in GetUserName.
+					sprite.Run (res);
 				});
         });
     }

@@ -32,9 +32,9 @@ public class FilledTiledBar : MonoBehaviour {
   }
 
   void AdjustBar() {
-    // The bar always shows at least one tile: amount 0 gives one sprite width, amount 0.5 of 6
-    // divisions gives 4 widths.
-    int currentDivisions = (int)(divisions * m_amount);
+    // The bar always shows at least one tile and never more than the background: amount 0 gives
+    // one sprite width, amount 0.5 of 6 divisions gives 4 widths, amount 1 gives 6.
+    int currentDivisions = Mathf.Min((int)(divisions * m_amount), divisions - 1);
     var width = m_spriteSize.x + currentDivisions * m_spriteSize.x;
     m_rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, width);
   }

@@ -170,19 +170,19 @@ public class LeaderboardController
 	/// <param name="onLeaderboardsReceived">On leaderboards received.</param>
 	public void GetLeaderboard (GameManager.kind gameKind, DisposableAction<Leaderboard> onLeaderboardsReceived)
 	{
-		// The cache entry is added before the request returns, so a second call during loading
-		// takes the cached branch with empty lists and a null PlayerScore.
+		// The cache entry is added only once loaded, so a second call during loading loads its own.
 		if (!m_leaderboards.ContainsKey (gameKind)) {
-			m_leaderboards [gameKind] = new Leaderboard ();
+			Leaderboard leaderboard = new Leaderboard ();
 			// Carrega o player score no app42
 			PlayerScore (gameKind, (playerScore) => {
-				m_leaderboards [gameKind].PlayerScore = playerScore;
+				leaderboard.PlayerScore = playerScore;
 
 				// The service value overwrites the local high score, even when lower.
 				SecureData.Save (GetLocalScoreSK (gameKind), playerScore.Value.ToString ());
 
 				// Carrega o leaderboard
-				LeaderboardRunner.Create (gameKind, m_leaderboards [gameKind], (lbUpdated) => {
+				LeaderboardRunner.Create (gameKind, leaderboard, (lbUpdated) => {
+					m_leaderboards [gameKind] = lbUpdated;
 					// E retorna o callback
 					if (onLeaderboardsReceived != null)
 						onLeaderboardsReceived.Run (lbUpdated);
@@ -236,8 +236,8 @@ public class LeaderboardController
 			// Atualiza o leaderboard deste usuario para refletir a nova pontuação
 			// No leaderboard de amigos ele estará lá
 			Score found = friendsLb.Find (s => s.UserName.Equals (m_facebookPlugin.UserId));
-			// Assumes the player is in the friends list, which LoadLbs guarantees once loading has
-			// finished.
+			// Assumes the player is in the friends list, which LoadLbs guarantees before the entry is
+			// cached.
 			found.Value = newPlayerScore;
 
 			// Mas o player não estará necessariamente na lista de world, caso não tenha estourado a pontuação dela

@@ -71,9 +71,9 @@ public class PurchasableSkinItemButton : MonoBehaviour {
     }
     else {
       m_popupController.Show("Confirm purchase?", () => {
-        // The lock is removed once the purchase is confirmed, before BuyItem reports back.
-        UnlockColor();
         m_soomlaPlugin.BuyItem(itemId, (string payload) => {
+          // The lock is removed only once BuyItem reports the purchase done.
+          UnlockColor();
           m_customize.UpdateCoins();
           // Calling itself again after a successful buy makes the item count as owned, so it gets
           // equipped.

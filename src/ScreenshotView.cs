@@ -34,8 +34,9 @@ public class ScreenshotView : MonoBehaviour {
       if (logged) {
         UpdatePicture(m_facebookPlugin.UserId);
       } else {
-        // When not logged in, the picture loads later once a user id is set; this subscription is
-        // never removed.
+        // When not logged in, the picture loads later once a user id is set; subscribed once per
+        // view and removed in OnDestroy.
+        m_facebookPlugin.OnUserIdSet -= UpdatePicture;
         m_facebookPlugin.OnUserIdSet += UpdatePicture;
       }
     }));
@@ -63,5 +64,9 @@ public class ScreenshotView : MonoBehaviour {
     foreach (var graphic in coloredGraphics) {
       graphic.color = colors[colorIndex];
     }
+  }
+
+  void OnDestroy() {
+    m_facebookPlugin.OnUserIdSet -= UpdatePicture;
   }
 }

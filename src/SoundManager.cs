@@ -14,13 +14,18 @@ public class SoundManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A second instance does not replace the first, yet it is still kept across scene loads.
+	/// A second instance does not replace the first; it is destroyed, so only one plays music.
 	/// </summary>
 	private void Awake() {
 
 		if (false == s_instance) {
 
 			s_instance = this;
+
+		} else {
+
+			Destroy (this.gameObject);
+			return;
 
 		}
 

@@ -45,6 +45,8 @@ public class TakeScreenshot : MonoBehaviour
             NativeShare.Share(text + GameConstants.StoreLink, destination, GameConstants.StoreLink, "Bubbit!");
         }
 
+        Destroy(image);
+
         if (action != null)
         {
             action.Run();

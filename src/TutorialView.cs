@@ -25,7 +25,7 @@ public class TutorialView : MonoBehaviour {
   [SerializeField]
   private Text m_tipText;
   /// <summary>
-  /// -1 means no step has been shown yet, so the first EnableStepIndex has nothing to disable.
+  /// -1 means no step is shown, so the first EnableStepIndex has nothing to disable.
   /// </summary>
   int currentStep = -1;
 
@@ -35,6 +35,11 @@ public class TutorialView : MonoBehaviour {
   }
 
   public void Hidetutorial() {
+    // The shown step is turned off too, so its looping tweens stop while hidden.
+    if (currentStep >= 0) {
+      DisableStepIndex(currentStep);
+      currentStep = -1;
+    }
     m_tutorialGroup.SetActive(false);
   }
 

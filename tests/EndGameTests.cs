@@ -119,6 +119,14 @@ public class EndGameTests
         // A run not recorded leaves no replay.
         game.Do("click EndGame RetryButton");
         Assert.DoesNotContain("EndGameReplay", PlayToGameOver(game));
+
+        // Logged out, the shared image waits for a login to show the picture: once after two game
+        // overs, and not at all once the scene is left.
+        int PictureWaits() => (game.Type("FacebookPlugin").GetField("OnUserIdSet").GetValue(game.Call("FacebookPlugin", "GetInstance")) as Delegate)
+            ?.GetInvocationList().Count(d => d.Target.GetType().Name == "ScreenshotView") ?? 0;
+        Assert.Equal(1, PictureWaits());
+        game.Do("click EndGame MenuButton", "wait 2");
+        Assert.Equal(0, PictureWaits());
     }
 
     [Fact]
@@ -143,8 +151,9 @@ public class EndGameTests
         // The second game over (the continue offer, now affordable, turned down) shows an
         // interstitial, the last one being 3 minutes ago; the video just watched keeps the reward
         // off for 5 minutes.
-        string second = game.Do("click EndGame RetryButton", "wait 16", "click PopupAskContinue Cancel", "wait 1", "show");
+        string second = game.Do("click AppodealPlugin ShowBanner true", "click EndGame RetryButton", "wait 16", "click PopupAskContinue Cancel", "wait 1", "show");
         Assert.Contains("[ad] banner top hidden", second);
+        Assert.Contains("[ad] banner bottom hidden", second);
         Assert.Contains("[ad] interstitial shown", second);
         Assert.DoesNotContain("EndGameRewardVideo", second);
 

@@ -50,6 +50,11 @@ public class EngineTests
         Assert.Single(names, "Canvas");
         Assert.DoesNotContain("Preload", names);
         Assert.Contains("Menu", names);
+
+        // The preload scene loaded again goes on to the menu with one sound manager playing.
+        game.Call("UnityEngine.SceneManagement.SceneManager", "LoadScene", "preload");
+        Assert.Contains("scene: menu", game.Do("wait 2", "show"));
+        Assert.Single(LiveNames(game), "SoundManager");
     }
 
     [Fact]

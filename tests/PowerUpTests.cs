@@ -1,4 +1,7 @@
+using System;
 using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
 using Xunit;
 
 /// <summary>
@@ -98,6 +101,15 @@ public class PowerUpTests
         Assert.Contains("circle x=43 y=-31 points=2", ended);
         Assert.Contains("circle x=184 y=-401 points=1", ended);
         Assert.All(Lines(ended, "bubble "), l => Assert.Contains(Unpainted, l));
+
+        // With double points the only power-up configured, the spawner offers it again.
+        object spawner = game.Call("CircleSpawner", "GetInstance");
+        FieldInfo powerUps = spawner.GetType().GetField("m_powerUps", BindingFlags.NonPublic | BindingFlags.Instance);
+        Array single = Array.CreateInstance(powerUps.FieldType.GetElementType(), 1);
+        single.SetValue(((Array)powerUps.GetValue(spawner)).GetValue(0), 0);
+        powerUps.SetValue(spawner, single);
+        var offered = Task.Run(() => Enumerable.Range(0, 40).Any(_ => game.Do("wait 1", "show").Contains("powerup=DoublePoints")));
+        Assert.True(offered.Wait(TimeSpan.FromSeconds(60)) && offered.Result);
     }
 
     [Fact]

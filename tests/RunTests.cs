@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Reflection;
 using Xunit;
 
 /// <summary>
@@ -102,5 +104,10 @@ public class RunTests
         string menu = game.Do("click GameManager PauseButton", "click GameManager ReturnMenu", "wait 2", "show");
         Assert.Contains("scene: menu", menu);
         Assert.Contains("panels: MainPanel\n", menu);
+
+        // The circles, skulls and numbered ones alike, went with the scene and no longer hear skin changes.
+        object skins = game.Call("SkinController", "GetInstance");
+        var changed = (Delegate)skins.GetType().GetField("OnSpriteChanged", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(skins);
+        Assert.DoesNotContain(changed.GetInvocationList(), d => d.Target.GetType().Name.StartsWith("CircleView"));
     }
 }
