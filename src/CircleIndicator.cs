@@ -77,7 +77,7 @@ public class CircleIndicator : MonoBehaviour {
 		// ring stay inactive after Hide.
 		if (index > m_pool.Count - 1) {
 
-			indicator = Instantiate (prefab, position2d, rotation) as GameObject;
+			indicator = Instantiate (prefab, position2d, rotation);
 			indicator.transform.SetParent (m_transform, false);
 
 			m_pool.Add (indicator);

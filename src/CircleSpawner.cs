@@ -240,7 +240,7 @@ public class CircleSpawner : MonoBehaviour
 
 	public void SpawnDeathCircleAtLocation (Vector2 spawnPosition)
 	{
-		Circle circle = SpawnCircle (m_deathCirclePool, spawnPosition, 0);
+		SpawnCircle (m_deathCirclePool, spawnPosition, 0);
 	}
 
 

@@ -41,7 +41,6 @@ public class Customize : MonoBehaviour {
   /// Used by the skin item buttons to colour themselves as selected or not.
   /// </summary>
   public ColorBlock GetColor(bool selected) {
-    var color = selected ? m_selectedColor : m_unselectedColor;
-    return color;
+    return selected ? m_selectedColor : m_unselectedColor;
   }
 }

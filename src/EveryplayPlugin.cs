@@ -22,7 +22,7 @@ public class EveryplayPlugin : MonoBehaviour {
         if (s_instance == null) {
 
             var go = new GameObject("EveryplayPlugin");
-            var plugin = go.AddComponent<EveryplayPlugin>();
+            go.AddComponent<EveryplayPlugin>();
         }
 
         return s_instance;

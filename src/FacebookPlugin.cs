@@ -189,7 +189,7 @@ public class FacebookPlugin {
 
 							Texture2D texture = result.Texture;
 							// Pivot is the centre, as Sprite.Create reads it: a 0 to 1 fraction.
-							res = Sprite.Create (texture, new Rect (0, 0, (float)texture.width, (float)texture.height), new Vector2 (0.5f, 0.5f));
+							res = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), new Vector2 (0.5f, 0.5f));
 							m_cache [fbID].Picture = res;
 						}
 					} catch {

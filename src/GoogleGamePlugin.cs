@@ -17,7 +17,7 @@ public class GoogleGamePlugin : MonoBehaviour {
         if (s_instance == null) {
 
             var go = new GameObject("GoogleGamePlugin");
-            var plugin = go.AddComponent<GoogleGamePlugin>();
+            go.AddComponent<GoogleGamePlugin>();
         }
 
         return s_instance;

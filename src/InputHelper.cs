@@ -14,8 +14,6 @@ public class InputHelper
 			MainCamera = Camera.main;
 
 		// unproject the mouse position from screen to world coord's
-		Vector3 mousePosition = MainCamera.ScreenToWorldPoint (Input.mousePosition);
-
-		return mousePosition;
+		return MainCamera.ScreenToWorldPoint (Input.mousePosition);
 	}
 }

@@ -23,9 +23,7 @@ public class SimpleCircle : MonoBehaviour
 
 	public float Speed { get {
 
-			float speed = m_canvasSettings.Convert (m_speed);
-
-			return speed;
+			return m_canvasSettings.Convert (m_speed);
 
 		} }
 

@@ -93,7 +93,7 @@ public class StatsView : MonoBehaviour {
   void UpdateSpawnBar(int currentPoints, int totalPoints) {
     m_barFlashAnimation.Flash();
     // A totalPoints of zero gives infinity or NaN here.
-    m_heartSpawnBar.Amount = (float)currentPoints / (float)totalPoints;
+    m_heartSpawnBar.Amount = (float)currentPoints / totalPoints;
   }
 
   void UpdateLevelLabel(int level) {
