@@ -119,7 +119,7 @@ public class AppodealPlugin : MonoBehaviour {
 	/// Reward videos are paced to one every 5 minutes. The local clock decides whether to ask the
 	/// server, and the server time decides whether to enable them.
 	/// </summary>
-	public void CheckRewardVideo(DisposableAction m_loadeadVideo)
+	public void CheckRewardVideo(DisposableAction loadedVideo)
 	{
 		DateTime lastRewardedVideoTime;
 		string lastRewardedVideo = SecureData.Get ("SK_LAST_REWARDED_VIDEO_SHOWED", string.Empty);
@@ -129,7 +129,7 @@ public class AppodealPlugin : MonoBehaviour {
 			if(!Appodeal.isLoaded(Appodeal.REWARDED_VIDEO))
 				Appodeal.cache (Appodeal.REWARDED_VIDEO);
 			else
-				m_loadeadVideo.Run();
+				loadedVideo.Run();
 		}
 		else if(!string.IsNullOrEmpty(lastRewardedVideo) && DateTime.TryParse(lastRewardedVideo , out lastRewardedVideoTime))
 		{

@@ -255,13 +255,13 @@ public class CircleSpawner : MonoBehaviour
 
 		circle.Setup (points, spawnPosition);
 
-		bool m_doubleActive = false;
+		bool doubleActive = false;
 
 		if (m_activePowerUp != null && m_activePowerUp.IsRunning && m_activePowerUp is DoublePoints) {
-			m_doubleActive = true;
+			doubleActive = true;
 		}
 
-		circle.SetDoublePointsEffect(m_doubleActive);
+		circle.SetDoublePointsEffect(doubleActive);
 	
 		return circle;
 	}

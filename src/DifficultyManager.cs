@@ -3,7 +3,7 @@ using System.Collections;
 using System;
 
 /// <summary>
-/// Raises difficulty every LevelMSTickWait seconds of unpaused time and reports the level.
+/// Raises difficulty every LevelSecondsTickWait seconds of unpaused time and reports the level.
 /// </summary>
 public class DifficultyManager : MonoBehaviour {
 
@@ -23,10 +23,7 @@ public class DifficultyManager : MonoBehaviour {
 		return s_instance;
 	}
 
-	/// <summary>
-	/// Despite the name this is in seconds, as used with TimeSpan below.
-	/// </summary>
-	public int LevelMSTickWait { get { return 8; } }
+	public int LevelSecondsTickWait { get { return 8; } }
 
 	private int DefaultMillisecondsBetweenSpawns { get { return 2500; } }
 	private int m_milliecondsBetweenSpawns = 0;
@@ -96,7 +93,7 @@ public class DifficultyManager : MonoBehaviour {
 		TimeSpan timeNow = new TimeSpan (0);
 		// The first level-up comes 8 seconds in; from 2500 ms at 50 ms per level the spawn gap
 		// reaches its 1200 ms floor at level 27.
-		TimeSpan nextLevelTime = timeNow.Add (new TimeSpan (0, 0, 0, LevelMSTickWait));
+		TimeSpan nextLevelTime = timeNow.Add (new TimeSpan (0, 0, 0, LevelSecondsTickWait));
 
 		while (true) {
 
@@ -126,7 +123,7 @@ public class DifficultyManager : MonoBehaviour {
 
 					OverallGameSpeed += SpeedPerTick;
 
-					nextLevelTime = timeNow.Add (new TimeSpan (0, 0, 0, LevelMSTickWait));
+					nextLevelTime = timeNow.Add (new TimeSpan (0, 0, 0, LevelSecondsTickWait));
 
 					m_currentLevel++;
 

@@ -121,17 +121,17 @@ public class EveryplayPlugin : MonoBehaviour {
 		}
 	}
 
-    public void Pause(bool paused) {
-        // Note the inversion: false pauses a running recording and true resumes a paused one;
-        // other combinations do nothing.
-        if (!paused && !Everyplay.IsPaused())
+    public void Pause(bool recording) {
+        // False pauses a running recording and true resumes a paused one; other combinations do
+        // nothing.
+        if (!recording && !Everyplay.IsPaused())
         {
             Everyplay.PauseRecording();
             if (OnRecordingChanged != null) {
                 OnRecordingChanged(false);
             }
         }
-        else if(paused && Everyplay.IsPaused()) {
+        else if(recording && Everyplay.IsPaused()) {
             Everyplay.ResumeRecording();
             if (OnRecordingChanged != null) {
                 OnRecordingChanged(true);

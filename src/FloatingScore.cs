@@ -30,7 +30,7 @@ public class FloatingScore : MonoBehaviour
         m_defaultColor = m_isUI ? m_text.color : m_textMesh.color;
     }
 
-    public void Setup(Vector3 spawnPoint, int points, Pool<FloatingScore> m_pool = null)
+    public void Setup(Vector3 spawnPoint, int points, Pool<FloatingScore> pool = null)
     {
         gameObject.SetActive(true);
         m_transform.localScale = Vector3.one;
@@ -65,9 +65,9 @@ public class FloatingScore : MonoBehaviour
                 m_textMesh.color = m_defaultColor;
             }
 
-            if (m_pool != null)
+            if (pool != null)
             {
-                m_pool.DeactiveFromPool(this);
+                pool.DeactiveFromPool(this);
             }
         });
     }
