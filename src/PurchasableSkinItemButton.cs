@@ -16,7 +16,7 @@ public class PurchasableSkinItemButton : MonoBehaviour {
   [SerializeField]
   Button m_button;
   /// <summary>
-  /// These statics are never used in the code shown.
+  /// These statics are never used.
   /// </summary>
   static Action rs;
   static Action rt;

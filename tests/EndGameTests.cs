@@ -5,8 +5,8 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// Game over (11), the rate prompt (19), replay recording (20) and the ads of the menu, the
-/// results screen and the store (3, 14), played through the scenes as the player builds them.
+/// Game over, the rate prompt, replay recording and the ads of the menu, the results screen and
+/// the store, played through the scenes as the player builds them.
 /// </summary>
 public class EndGameTests
 {

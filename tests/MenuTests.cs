@@ -7,8 +7,8 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 (launch), 2 (language), 3 (main menu), 21 (background) and 22 (saved data), played
-/// through the player's commands.
+/// Launch, language, the main menu, the background and saved data, played through the player's
+/// commands.
 /// </summary>
 public class MenuTests
 {

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using Xunit;
 
 /// <summary>
-/// Power-ups taken in play (job 8). GAME_SEED fixes which power-up the spawner offers first and where;
+/// Power-ups taken in play. GAME_SEED fixes which power-up the spawner offers first and where;
 /// it is taken by a circle the game's spawner puts on it, which merges with it as a swung circle would.
 /// </summary>
 public class PowerUpTests

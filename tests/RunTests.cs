@@ -4,8 +4,8 @@ using System.Reflection;
 using Xunit;
 
 /// <summary>
-/// Survival and Timed runs and the pause (jobs 6, 7, 9), played through the gameplay scene. GAME_SEED
-/// fixes where the circles rise, so presses and drags land on them.
+/// Survival and Timed runs and the pause, played through the gameplay scene. GAME_SEED fixes where
+/// the circles rise, so presses and drags land on them.
 /// </summary>
 public class RunTests
 {

@@ -11,7 +11,6 @@ public class ServicesTests
 {
     private const string Friends = "FB_FRIENDS=10002:Ana,10003:Bruno";
 
-    // What the scoreboard server holds before the game asks it: "game<TAB>user<TAB>score" lines.
     // Scores the server holds, "Kind<TAB>user<TAB>score" a line, filed under the game's name for the kind.
     private static void ServerScores(GameRun game, params string[] lines)
     {

@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// The tutorial (4), played in the menu scene as the player builds it.
+/// The tutorial, played in the menu scene as the player builds it.
 /// </summary>
 public class TutorialTests
 {
