@@ -29,7 +29,7 @@ public class LeaderboardMode : MonoBehaviour {
     m_leaderboardMode.SetActive(true);
     ShowLoading();
     // The callback is tied to this component through addAction.
-    m_facebookPlugin.CheckLogin(DActionExtension.addAction<bool>(this, DismissLoading));
+    m_facebookPlugin.CheckLogin(this.addAction<bool>(DismissLoading));
   }
 
   public void HideLeaderboards() {
@@ -66,7 +66,7 @@ public class LeaderboardMode : MonoBehaviour {
 
   public void LoginFacebook() {
     ShowLoading();
-    m_facebookPlugin.Login(DActionExtension.addAction<bool>(this, DismissLoading));
+    m_facebookPlugin.Login(this.addAction<bool>(DismissLoading));
   }
 
   /// <summary>
@@ -86,7 +86,7 @@ public class LeaderboardMode : MonoBehaviour {
     // Polls each frame until the callback sets the flag; if the callback never fires, the loading
     // state stays up.
     bool finished = false;
-    m_leaderboardController.GetLeaderboard(GameManager.kind.Survival, DActionExtension.addAction<Leaderboard>(this, (Leaderboard lb) => {
+    m_leaderboardController.GetLeaderboard(GameManager.kind.Survival, this.addAction<Leaderboard>((Leaderboard lb) => {
       // Assumes the player has a score; PlayerScore being null would throw here.
       m_survivalScore.text = lb.PlayerScore.Value.ToString();
       finished = true;
@@ -98,7 +98,7 @@ public class LeaderboardMode : MonoBehaviour {
 
   IEnumerator LoadTimedLB() {
     bool finished = false;
-    m_leaderboardController.GetLeaderboard(GameManager.kind.Timed, DActionExtension.addAction<Leaderboard>(this, (Leaderboard lb) => {
+    m_leaderboardController.GetLeaderboard(GameManager.kind.Timed, this.addAction<Leaderboard>((Leaderboard lb) => {
       m_timedScore.text = lb.PlayerScore.Value.ToString();
       finished = true;
     }));
@@ -111,14 +111,14 @@ public class LeaderboardMode : MonoBehaviour {
   /// Fetches the leaderboard again rather than reusing the one loaded for the score text.
   /// </summary>
   public void TimedScoreButton() {
-    m_leaderboardController.GetLeaderboard(GameManager.kind.Timed, DActionExtension.addAction<Leaderboard>(this, (Leaderboard lb) => {
+    m_leaderboardController.GetLeaderboard(GameManager.kind.Timed, this.addAction<Leaderboard>((Leaderboard lb) => {
       HideLeaderboardMode();
       m_leaderboardView.ShowLeaderboard(GameManager.kind.Timed, lb);
     }));
   }
 
   public void SurvivalScoreButton() {
-    m_leaderboardController.GetLeaderboard(GameManager.kind.Survival, DActionExtension.addAction<Leaderboard>(this, (Leaderboard lb) => {
+    m_leaderboardController.GetLeaderboard(GameManager.kind.Survival, this.addAction<Leaderboard>((Leaderboard lb) => {
       HideLeaderboardMode();
       m_leaderboardView.ShowLeaderboard(GameManager.kind.Survival, lb);
     }));

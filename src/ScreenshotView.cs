@@ -30,7 +30,7 @@ public class ScreenshotView : MonoBehaviour {
     m_facebookGroup.SetActive(false);
     m_scoreText.color = m_defaulScoreColor;
     m_scoreText.text = score.ToString();
-    m_facebookPlugin.CheckLogin(DActionExtension.addAction<bool>(this, (bool logged) => {
+    m_facebookPlugin.CheckLogin(this.addAction<bool>((bool logged) => {
       if (logged) {
         UpdatePicture(m_facebookPlugin.UserId);
       } else {
@@ -45,7 +45,7 @@ public class ScreenshotView : MonoBehaviour {
   void UpdatePicture(string userId) {
     // Hides the medal while a picture is being loaded.
     m_medal.gameObject.SetActive(false);
-    FacebookPlugin.GetInstance().GetuserPicture(userId, DActionExtension.addAction<Sprite>(this, (Sprite sprite) => {
+    FacebookPlugin.GetInstance().GetuserPicture(userId, this.addAction<Sprite>((Sprite sprite) => {
       if (sprite != null) {
         m_facebookImage.sprite = sprite;
         m_facebookGroup.SetActive(true);

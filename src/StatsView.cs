@@ -52,7 +52,7 @@ public class StatsView : MonoBehaviour {
   private void SetupView(GameManager.kind gameKind) {
     // The record button stays hidden until recording is reported ready.
     m_recordingButton.SetActive(false);
-    EveryplayPlugin.GetInstance().CheckReadyForRecording(DActionExtension.addAction(this, () => {
+    EveryplayPlugin.GetInstance().CheckReadyForRecording(this.addAction(() => {
       m_recordingButton.SetActive(true);
     }));
     m_bubbleSprite.sprite = SkinController.GetInstance().GetSprite(SkinController.spriteKind.Normal);

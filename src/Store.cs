@@ -63,13 +63,13 @@ public class Store : MonoBehaviour {
   }
 
   void CheckVideoReward() {
-    AppodealPlugin.GetInstance().CheckRewardVideo(DActionExtension.addAction(this, () => {
+    AppodealPlugin.GetInstance().CheckRewardVideo(this.addAction(() => {
       m_rewardVideoButton.SetActive(true);
     }));
   }
 
   public void RewardVideo() {
-    AppodealPlugin.GetInstance().ShowRewardVideo(DActionExtension.addAction(this, () => {
+    AppodealPlugin.GetInstance().ShowRewardVideo(this.addAction(() => {
       m_rewardVideoButton.SetActive(false);
       // The integer Random.Range excludes its upper bound, so the reward is 400 to 599 coins.
       var quantity = Random.Range(400, 600);
